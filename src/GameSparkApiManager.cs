@@ -438,7 +438,7 @@ public class GameSparkApiManager : Singleton<GameSparkApiManager> {
 				});
 	}
 
-	public void FindMatch(string matchCode, Action<ChallengeStartedMessage> callback)
+	public void FindMatch(string matchCode, Action<ChallengeStartedMessage> callback = null)
 	{
 		new LogEventRequest ()
 			.SetEventKey ("FIND_MATCH")
@@ -578,6 +578,7 @@ public class GameSparkApiManager : Singleton<GameSparkApiManager> {
 	{
 		new LogChallengeEventRequest()
 			.SetEventKey(CHAL_EVENT_ActionSurrender)
+			.SetChallengeInstanceId(challengeId)
 			.Send ((response) =>
 				{
 					

@@ -53,7 +53,7 @@ public class MatchingUIScript : BasePopupScript<bool>
         _hostStat = stat;
         string statString = string.Format("WIN: {0}\n" +
                                           "PPR: {1}\n" +
-                                          "PPG: {2}", _hostStat.WON_COUNT, _hostStat.PPG, _hostStat.PPG);
+                                          "PPG: {2}", _hostStat.WON_COUNT, _hostStat.PPR, _hostStat.PPG);
         leftPlayerInfo.text = statString;
     }
 
@@ -68,7 +68,7 @@ public class MatchingUIScript : BasePopupScript<bool>
         _peerStat = stat;
         string statString = string.Format("WIN: {0}\n" +
                                           "PPR: {1}\n" +
-                                          "PPG: {2}", _peerStat.WON_COUNT, _peerStat.PPG, _peerStat.PPG);
+                                          "PPG: {2}", _peerStat.WON_COUNT, _peerStat.PPR, _peerStat.PPG);
         rightPlayerInfo.text = statString;
     }
 

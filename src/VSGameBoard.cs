@@ -185,7 +185,7 @@ public class VSGameBoard : MonoBehaviour
     /// Centre of the given fields in x and y, at a fixed z of -1. Example: pieces at (0, 0) and (2,
     /// 4) give (1, 2, -1). Null or empty ids give Vector3.zero, whose z is 0.
     /// </summary>
-    public Vector3 PositionOfFields (string[] ids)
+    public Vector3 PositionOfFields (params string[] ids)
     {
         if (ids == null || ids.Length <= 0)
             return Vector3.zero;
