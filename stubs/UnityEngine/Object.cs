@@ -17,6 +17,7 @@ namespace UnityEngine
 		string _name;
 
 		public virtual string name { get { return _name; } set { _name = value; } }
+		public int GetInstanceID() { return (int)instanceId; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
@@ -94,6 +95,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
+		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{

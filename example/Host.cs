@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using GameSparks.Core;
+using GameSparks.Server;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+	/// Plays the engine's part: starts the game at its first scene, carries out the user's acts
+	/// (press, click, type, tap, wait, photo), runs the frames after each, and prints the screen.
+	public class Host
+	{
+		/// Game time that passes after each act before the screen is printed.
+		public const float SettleSeconds = 0.5f;
+
+		static readonly Dictionary<int, string> BonusTypes = new Dictionary<int, string>
+		{
+			{ GameManager.GameBonus_DOUBLE_OUT, GameSparkInGameBonus.TYPE_DOUBLE_OUT },
+			{ GameManager.GameBonus_TRIBLE_OUT, GameSparkInGameBonus.TYPE_TRIPLE_OUT },
+			{ GameManager.GameBonus_MASTER_OUT, GameSparkInGameBonus.TYPE_MASTER_OUT },
+			{ GameManager.GameBonus_STRIGHT, GameSparkInGameBonus.TYPE_STRAIGHT },
+			{ GameManager.GameBonus_SINGLE_FLUSH, GameSparkInGameBonus.TYPE_SINGLE_FLUSH },
+			{ GameManager.GameBonus_DOUBLE_FLUSH, GameSparkInGameBonus.TYPE_DOUBLE_FLUSH },
+			{ GameManager.GameBonus_TRIBLE_FLUSH, GameSparkInGameBonus.TYPE_TRIPLE_FLUSH },
+		};
+
+		static bool _registered;
+
+		public Host()
+		{
+			if (_registered) return;
+			_registered = true;
+			Scenes.Register();
+			Prefabs.Register();
+			GameSparksServer.FinishBonus = FinishBonus;
+		}
+
+		/// The versus game's finish bonus is the single game's rule, GameManager.BonusAtRound.
+		static (string type, long value) FinishBonus(string[] types)
+		{
+			GameManager rules = new GameManager { gameSet = new GameSet() };
+			rules.gameSet.gameHistory[0] = new GameRound();
+			for (int i = 0; i < types.Length; i++) rules.gameSet.gameHistory[0].fieldData[i] = new BoardField(types[i], 0, types[i]);
+			GameBonus bonus = rules.BonusAtRound(0);
+			return (BonusTypes.Where(b => (bonus.bounsBitmask & b.Key) != 0).Select(b => b.Value).FirstOrDefault(), bonus.value);
+		}
+
+		/// Starts the game afresh at the menu.
+		public void Start()
+		{
+			Engine.Reset();
+			GS.Reset();
+			Engine.LoadScene("MenuScene");
+			Engine.Run(SettleSeconds);
+		}
+
+		/// Carries out one command; gives a note for the user when it cannot be done.
+		public string Execute(string line)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			string note = null;
+			float settle = SettleSeconds;
+			try
+			{
+				switch (words.Length == 0 ? string.Empty : words[0])
+				{
+					case "": break;
+					case "press": note = Press(Argument(words)); break;
+					case "click": note = Click(Argument(words)); break;
+					case "type": note = Type(Argument(words)); break;
+					case "tap": note = Tap(Argument(words)); break;
+					case "wait": settle = float.Parse(Argument(words), System.Globalization.CultureInfo.InvariantCulture); break;
+					case "photo": note = Photo(Argument(words)); break;
+					default: note = "unknown command: " + words[0] + " (press, click, type, tap, wait, photo)"; break;
+				}
+			}
+			catch (Exception e) when (!(e is TargetInvocationException))
+			{
+				note = e.Message;
+			}
+			Engine.Run(settle);
+			return note;
+		}
+
+		static string Argument(string[] words)
+		{
+			if (words.Length < 2) throw new ArgumentException(words[0] + " needs an argument");
+			return words[1].Trim();
+		}
+
+		static IEnumerable<Component> Active(Type type)
+		{
+			return Engine.LiveObjects(false).SelectMany(g => g.GetComponents<Component>()).Where(type.IsInstanceOfType);
+		}
+
+		static Type ComponentType(string name)
+		{
+			Type type = new[] { typeof(GameManager).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes())
+				.FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+			if (type == null) throw new ArgumentException("no component type " + name);
+			return type;
+		}
+
+		/// Type.Method: the newest active component of that type; Type[n].Method: the n-th in
+		/// hierarchy order.
+		static Component Target(string typeName, string index)
+		{
+			List<Component> found = Active(ComponentType(typeName)).ToList();
+			if (found.Count == 0) throw new ArgumentException("no active " + typeName + " on the screen");
+			return index.Length == 0 ? found.OrderBy(c => c.GetInstanceID()).Last() : found[int.Parse(index)];
+		}
+
+		static string Press(string argument)
+		{
+			Match m = Regex.Match(argument, @"^(\w+)(?:\[(\d+)\])?\.(\w+)$");
+			if (!m.Success) return "press Type.Method or Type[n].Method";
+			Component target = Target(m.Groups[1].Value, m.Groups[2].Value);
+			MethodInfo method = target.GetType().GetMethod(m.Groups[3].Value, BindingFlags.Public | BindingFlags.Instance);
+			if (method == null) return "no public method " + argument;
+			try { method.Invoke(target, method.GetParameters().Select(p => (object)null).ToArray()); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			return null;
+		}
+
+		static string Click(string name)
+		{
+			Button button = Active(typeof(Button)).Cast<Button>().Where(b => b.gameObject.name == name).OrderBy(b => b.GetInstanceID()).LastOrDefault();
+			if (button == null) return "no active button " + name;
+			button.onClick.Invoke();
+			return null;
+		}
+
+		static string Type(string argument)
+		{
+			Match m = Regex.Match(argument, @"^(\w+)(?:\[(\d+)\])?\.(\w+)(?: (.*))?$");
+			if (!m.Success) return "type Type.field text";
+			Component target = Target(m.Groups[1].Value, m.Groups[2].Value);
+			FieldInfo field = target.GetType().GetField(m.Groups[3].Value);
+			if (!(field?.GetValue(target) is InputField input)) return "no input field " + m.Groups[3].Value;
+			input.text = m.Groups[4].Value;
+			return null;
+		}
+
+		static string Tap(string fieldId)
+		{
+			BoardPiece piece = Active(typeof(BoardPiece)).Cast<BoardPiece>().LastOrDefault(p => p.FieldData != null && p.FieldData.id == fieldId);
+			if (piece == null) return "no field " + fieldId + " on the board";
+			Vector3 world = piece.transform.position;
+			Engine.Tap(piece.gameObject, new Vector2(UnityEngine.Screen.width / 2 + world.x * 100, UnityEngine.Screen.height / 2 + world.y * 100));
+			return null;
+		}
+
+		/// The phone's photo picker hands the picture to the native interface, as its plug-in does.
+		static string Photo(string file)
+		{
+			GameObject receiver = GameObject.Find("SLUnityNativeInterface");
+			if (receiver == null) return "nothing is waiting for a photo";
+			receiver.SendMessage("SULPluginCallbackOnImagePathReceived", Convert.ToBase64String(File.ReadAllBytes(file)));
+			return null;
+		}
+
+		// ---- the screen ----
+
+		static string PathOf(GameObject go)
+		{
+			return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
+		}
+
+		static bool IsButtonLabel(Text text)
+		{
+			return text.transform.parent != null && text.transform.parent.GetComponent<Button>() != null && text.gameObject.name == "Text";
+		}
+
+		/// Every active non-empty text, every active button, every active picture (name and size),
+		/// each with the path of its object; the board's state; the labels drawn this frame.
+		public string Screen()
+		{
+			StringBuilder screen = new StringBuilder();
+			screen.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "--- {0} at {1:0.0} s ---", Engine.ActiveScene, Time.time));
+			foreach (GameObject go in Engine.LiveObjects(false))
+			{
+				string path = PathOf(go);
+				foreach (Component c in go.GetComponents<Component>())
+				{
+					if (c is Button button && button.enabled)
+					{
+						Text label = go.GetComponentInChildren<Text>();
+						screen.AppendLine(path + " [button]" + (label == null ? string.Empty : " " + label.text));
+					}
+					else if (c is Text text && text.enabled && text.text.Length > 0 && !IsButtonLabel(text))
+						screen.AppendLine(path + ": " + text.text.Replace("\n", " | ").TrimEnd(' ', '|'));
+					else if (c is InputField input)
+						screen.AppendLine(path + " [input] " + input.text);
+					else if (c is Image image && image.enabled && image.color.a > 0 && (image.overrideSprite ?? image.sprite) != null)
+					{
+						Sprite sprite = image.overrideSprite ?? image.sprite;
+						screen.AppendLine(string.Format("{0} <{1} {2}x{3}>", path, sprite.name ?? "picture", sprite.rect.width, sprite.rect.height));
+					}
+					else if (c is PagingScript paging)
+						screen.AppendLine(string.Format("{0} [page {1} of {2}]", path, paging.index + 1, paging.GetComponent<ScrollRect>().content.childCount));
+				}
+			}
+			List<BoardPiece> pieces = Engine.LiveObjects(true).SelectMany(g => g.GetComponents<BoardPiece>())
+				.Where(p => p.FieldData != null && p.transform.parent.gameObject.activeInHierarchy).ToList();
+			if (pieces.Count > 0)
+			{
+				screen.AppendLine("board: selected " + string.Join(" ", pieces.Where(p => p.IsSelected && p.gameObject.activeSelf).Select(p => p.FieldData.id))
+					+ "; broken " + string.Join(" ", pieces.Where(p => !p.gameObject.activeSelf).Select(p => p.FieldData.id)));
+				foreach (BonusFishScript fish in Active(typeof(BonusFishScript)).Cast<BonusFishScript>())
+					screen.AppendLine(string.Format("board: {0} at {1}", fish.FishData == null ? fish.name : fish.FishData.id, fish.Position));
+			}
+			foreach (string label in GUI.labels) screen.AppendLine("label: " + label.Replace("\n", " | "));
+			return screen.ToString();
+		}
+	}
+}

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using Example;
+using GameSparks.Core;
+using UnityEngine;
+using Xunit;
+
+/// Runs the game through the example's scenes on a fresh device and server folder, with the log
+/// kept for the test to read.
+public abstract class GameTest : IDisposable
+{
+	protected readonly Host host = new Host();
+	protected readonly string folder = Path.Combine(Path.GetTempPath(), "darts-tests", Guid.NewGuid().ToString("N"));
+	readonly StringWriter log = new StringWriter();
+	readonly TextWriter stderr = Console.Error;
+
+	protected GameTest()
+	{
+		Device("device-1");
+		Environment.SetEnvironmentVariable("DARTS_SERVER_DIR", Path.Combine(folder, "server"));
+		Environment.SetEnvironmentVariable("DARTS_FACEBOOK_USER", null);
+		Environment.SetEnvironmentVariable("DARTS_RANDOM_SEED", "1");
+		Console.SetError(log);
+		host.Start();
+	}
+
+	/// Moves to another phone: its own data folder and device id.
+	protected void Device(string id)
+	{
+		Environment.SetEnvironmentVariable("DARTS_DATA_DIR", Path.Combine(folder, id));
+		Environment.SetEnvironmentVariable("DARTS_DEVICE_ID", id);
+	}
+
+	protected string Log { get { return log.ToString(); } }
+
+	/// Carries out the commands as the user types them; gives the screen after the last.
+	protected string Do(params string[] commands)
+	{
+		foreach (string command in commands) Assert.Null(host.Execute(command));
+		return host.Screen();
+	}
+
+	public void Dispose()
+	{
+		Console.SetError(stderr);
+		Engine.Reset();
+		GS.Reset();
+		Directory.Delete(folder, true);
+	}
+}
