@@ -34,7 +34,7 @@ public abstract class GameTest : IDisposable
 	protected string Log { get { return log.ToString(); } }
 
 	/// Carries out the commands as the user types them; gives the screen after the last.
-	protected string Do(params string[] commands)
+	public string Run(params string[] commands)
 	{
 		foreach (string command in commands) Assert.Null(host.Execute(command));
 		return host.Screen();
@@ -46,5 +46,16 @@ public abstract class GameTest : IDisposable
 		Engine.Reset();
 		GS.Reset();
 		Directory.Delete(folder, true);
+	}
+}
+
+public static class Screens
+{
+	public const string Profile = "Canvas/ProfileUI(Clone)/";
+
+	/// The guest sign-in of a new player who names themself.
+	public static string SignInAsGuest(this GameTest test, string name)
+	{
+		return test.Run("press MenuSceneScript.OnDirectPlay", "type SetUserNamePopupUIScript.ifName " + name, "press SetUserNamePopupUIScript.OnConfirm");
 	}
 }
