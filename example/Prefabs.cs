@@ -78,6 +78,7 @@ namespace Example
 		static GameObject CoverSelectionPopupUI()
 		{
 			CoverSelectionPopupUIScript popup = Build.Prefab<CoverSelectionPopupUIScript>("CoverSelectionPopupUI");
+			popup.cellPrefab.image.transform.SetSiblingIndex(0);
 			Build.Label(popup.cellPrefab.lockedUI.transform, "Text", "Locked");
 			Build.Label(popup.cellPrefab.selectedUI.transform, "Text", "Selected");
 			Build.Buttons(popup.cellPrefab, "OnClick");

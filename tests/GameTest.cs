@@ -33,6 +33,26 @@ public abstract class GameTest : IDisposable
 
 	protected string Log { get { return log.ToString(); } }
 
+	/// Signs the player in as a guest on another phone, then comes back to this one's menu.
+	protected void OtherPlayer(string device, string name)
+	{
+		Device(device);
+		host.Start();
+		this.SignInAsGuest(name);
+		Device("device-1");
+		host.Start();
+	}
+
+	/// A picture file of the given size, as a phone's photo picker hands it over.
+	protected string Picture(int width, int height)
+	{
+		byte[] png = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R',
+			0, 0, 0, (byte)width, 0, 0, 0, (byte)height, 8, 6, 0, 0, 0 };
+		string file = Path.Combine(folder, "photo.png");
+		File.WriteAllBytes(file, png);
+		return file;
+	}
+
 	/// Carries out the commands as the user types them; gives the screen after the last.
 	public string Run(params string[] commands)
 	{
