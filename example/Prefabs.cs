@@ -90,7 +90,7 @@ namespace Example
 			FullScreenLoadingUIScript loading = Build.Prefab<FullScreenLoadingUIScript>("FullScreenLoadingUI");
 			loading.btnClose.onClick.AddPersistentListener(loading, "Dismiss");
 			loading.btnClose.gameObject.SetActive(false);
-			return loading.gameObject;
+			return WithLabel(loading, "Loading...");
 		}
 
 		static GameObject RoundDoneUI()

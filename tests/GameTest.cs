@@ -33,6 +33,9 @@ public abstract class GameTest : IDisposable
 
 	protected string Log { get { return log.ToString(); } }
 
+	/// The active components of a type, in hierarchy order.
+	protected static T[] Live<T>() { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(Engine.LiveObjects(false), g => g.GetComponents<T>())); }
+
 	/// Signs the player in as a guest on another phone, then comes back to this one's menu.
 	protected void OtherPlayer(string device, string name)
 	{
