@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using GameSparks.Core;
 using GameSparks.Server;
+using Prinovio;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -167,45 +168,38 @@ namespace Example
 
 		// ---- the screen ----
 
-		static string PathOf(GameObject go)
-		{
-			return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
-		}
-
 		static bool IsButtonLabel(Text text)
 		{
 			return text.transform.parent != null && text.transform.parent.GetComponent<Button>() != null && text.gameObject.name == "Text";
 		}
 
+		/// What a component shows: a text, a button with its label, an input field, a visible picture
+		/// (name and size), or a pager's page; else null.
+		static string Describe(Component c)
+		{
+			if (c is Button button && button.enabled)
+			{
+				Text label = c.GetComponentInChildren<Text>();
+				return "[button]" + (label == null ? string.Empty : " " + label.text);
+			}
+			if (c is Text text && text.enabled && text.text.Length > 0 && !IsButtonLabel(text))
+				return ": " + text.text.Replace("\n", " | ").TrimEnd(' ', '|');
+			if (c is InputField input) return "[input] " + input.text;
+			Sprite sprite = c is Image image && image.enabled && image.color.a > 0 ? image.overrideSprite ?? image.sprite : null;
+			if (sprite != null) return string.Format("<{0} {1}x{2}>", sprite.name ?? "picture", sprite.rect.width, sprite.rect.height);
+			if (c is PagingScript paging) return string.Format("[page {0} of {1}]", paging.index + 1, paging.GetComponent<ScrollRect>().content.childCount);
+			return null;
+		}
+
 		/// Every active non-empty text, every active button, every active picture (name and size),
-		/// each with the path of its object; the board's state; the labels drawn this frame.
+		/// each with the path of its object, a table's row on one line; the board's state; the
+		/// labels drawn this frame.
 		public string Screen()
 		{
 			StringBuilder screen = new StringBuilder();
 			screen.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "--- {0} at {1:0.0} s ---", Engine.ActiveScene, Time.time));
-			foreach (GameObject go in Engine.LiveObjects(false))
-			{
-				string path = PathOf(go);
-				foreach (Component c in go.GetComponents<Component>())
-				{
-					if (c is Button button && button.enabled)
-					{
-						Text label = go.GetComponentInChildren<Text>();
-						screen.AppendLine(path + " [button]" + (label == null ? string.Empty : " " + label.text));
-					}
-					else if (c is Text text && text.enabled && text.text.Length > 0 && !IsButtonLabel(text))
-						screen.AppendLine(path + ": " + text.text.Replace("\n", " | ").TrimEnd(' ', '|'));
-					else if (c is InputField input)
-						screen.AppendLine(path + " [input] " + input.text);
-					else if (c is Image image && image.enabled && image.color.a > 0 && (image.overrideSprite ?? image.sprite) != null)
-					{
-						Sprite sprite = image.overrideSprite ?? image.sprite;
-						screen.AppendLine(string.Format("{0} <{1} {2}x{3}>", path, sprite.name ?? "picture", sprite.rect.width, sprite.rect.height));
-					}
-					else if (c is PagingScript paging)
-						screen.AppendLine(string.Format("{0} [page {1} of {2}]", path, paging.index + 1, paging.GetComponent<ScrollRect>().content.childCount));
-				}
-			}
+			foreach (GameObject root in Engine.LiveObjects(false).Where(g => g.transform.parent == null))
+				foreach (string line in Lines(root, root.name)) screen.AppendLine(line);
 			List<BoardPiece> pieces = Engine.LiveObjects(true).SelectMany(g => g.GetComponents<BoardPiece>())
 				.Where(p => p.FieldData != null && p.transform.parent.gameObject.activeInHierarchy).ToList();
 			if (pieces.Count > 0)
@@ -217,6 +211,20 @@ namespace Example
 			}
 			foreach (string label in GUI.labels) screen.AppendLine("label: " + label.Replace("\n", " | "));
 			return screen.ToString();
+		}
+
+		static IEnumerable<string> Lines(GameObject go, string path)
+		{
+			if (path.Length > 0 && go.GetComponent<TableViewCell>() != null)
+			{
+				yield return path + ": " + string.Join(" | ", Lines(go, string.Empty).Select(l => l.TrimStart('/', ':', ' ')));
+				yield break;
+			}
+			foreach (string shown in go.GetComponents<Component>().Select(Describe).Where(d => d != null))
+				yield return path + (shown.StartsWith(":") ? shown : " " + shown);
+			foreach (Transform child in go.transform)
+				if (child.gameObject.activeSelf)
+					foreach (string line in Lines(child.gameObject, path + "/" + child.name)) yield return line;
 		}
 	}
 }

@@ -20,7 +20,7 @@ public class ProfileTests : GameTest
 
 		string covers = Run("press ProfileUIScript.OnEditProfile", "press EditProfileUIScript.OnEditCover", "press CoverSelectionCellScript[3].OnClick");
 		Assert.Equal(1, Count(covers, "selectedUI/Text: Selected"));
-		Assert.Matches("cover_04 64x24>\\n[^\\n]*selectedUI/Text: Selected", covers);
+		Assert.Contains("CoverSelectionCellScript(Clone): image <cover_04 64x24> | selectedUI/Text: Selected", covers);
 		string saved = Run("press CoverSelectionPopupUIScript.OnConfirm");
 		Assert.Contains("Canvas/EditProfileUI(Clone)/imgCover <cover_04 64x24>", saved);
 		Assert.Contains(Screens.Profile + "myCover <cover_04 64x24>", saved);
@@ -58,8 +58,10 @@ public class ProfileTests : GameTest
 		GameSparkApiManager.Instance.UpdatePlayerRatingInfo(new Dictionary<string, object> { { "VALUE", 1200 } }, info => { });
 		string board = Run("press ProfileUIScript.OnLeaderboard");
 
-		string[] rows = board.Split('\n').Where(l => l.Contains("LeaderboardCell(Clone)/lb")).Select(l => l.Substring(l.LastIndexOf('/') + 1)).ToArray();
-		Assert.Equal(new[] { "lbRank: #1", "lbName: Alice", "lbPoint: 1200", "lbRank: #2", "lbName: Bob", "lbPoint: 1000" }, rows);
+		string[] rows = board.Split('\n').Where(l => l.Contains("LeaderboardCell(Clone): ")).ToArray();
+		Assert.Equal(2, rows.Length);
+		Assert.Contains("lbRank: #1 | lbName: Alice | lbPoint: 1200", rows[0]);
+		Assert.Contains("lbRank: #2 | lbName: Bob | lbPoint: 1000", rows[1]);
 	}
 
 	[Fact]
@@ -75,12 +77,11 @@ public class ProfileTests : GameTest
 		string friends = Run("click btnFunctionUp");
 		Assert.Contains(Panel + "btnFunctionUp [button] Friend", friends);
 		Assert.Contains(Panel + "btnFunctionDown [button] Remove", friends);
-		Assert.Contains(Screens.Profile + "tableView/content/FriendListCell(Clone)/txtName: Bob", friends);
-		Assert.Contains(Screens.Profile + "tableView/content/FriendListCell(Clone)/txtStatus: Online", friends);
+		Assert.Contains(Screens.Profile + "tableView/content/FriendListCell(Clone): imgAvatar <icon_guest 32x32> | imgCover <cover_01 64x24> | txtName: Bob | txtRating: 1000 | txtStatus: Online", friends);
 		Assert.DoesNotContain("No friends yet", friends);
 
 		string list = Run("press FriendProfilePanelScript.Dismiss", "press ProfileUIScript.OnFriendList");
-		Assert.Contains(Screens.Profile + "FriendListPopupUI(Clone)/tableView/content/FriendListCell(Clone)/txtName: Bob", list);
+		Assert.Contains(Screens.Profile + "FriendListPopupUI(Clone)/tableView/content/FriendListCell(Clone): imgAvatar <icon_guest 32x32> | imgCover <cover_01 64x24> | txtName: Bob", list);
 
 		string removed = Run("press FriendListCell[1].OnClickCell", "click btnFunctionDown");
 		Assert.Contains(Panel + "btnFunctionUp [button] Add", removed);
@@ -97,7 +98,7 @@ public class ProfileTests : GameTest
 		Assert.Contains("Canvas/MessagePopupUI(Clone)/title: No Result", Run(search, "type SearchPopupUIScript.inputField zzz", "press SearchPopupUIScript.OnPositive"));
 
 		string list = Run("press MessagePopupUIScript.OnPositive", search, "type SearchPopupUIScript.inputField", "press SearchPopupUIScript.OnPositive");
-		Assert.Equal(2, Count(list, "Canvas/SearchPlayerResultListPopupUI(Clone)/tableView/content/FriendListCell(Clone)/txtName: "));
+		Assert.Equal(2, Count(list, "Canvas/SearchPlayerResultListPopupUI(Clone)/tableView/content/FriendListCell(Clone): "));
 		string self = Run("press FriendListCell[1].OnClickCell");
 		Assert.Contains(Panel + "txtName: Alice", self);
 		Assert.DoesNotContain(Panel + "btnFunction", self);
