@@ -88,11 +88,14 @@ namespace Example
 				else if (typeof(Transform).IsAssignableFrom(type)) field.SetValue(component, Object(field.Name, component.transform).transform);
 				else if (typeof(TableViewCell).IsAssignableFrom(type))
 				{
-					GameObject cell = Object(type.Name);
-					((RectTransform)cell.transform).rect = new Rect(0, 0, 600, 100);
-					Component c = cell.AddComponent(type);
-					Fill(c);
-					field.SetValue(component, c);
+					GameObject cell = Engine.BuildAsset(() =>
+					{
+						GameObject template = Object(type.Name);
+						((RectTransform)template.transform).rect = new Rect(0, 0, 600, 100);
+						Fill(template.AddComponent(type));
+						return template;
+					});
+					field.SetValue(component, cell.GetComponent(type));
 				}
 				else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Canvas))
 				{

@@ -187,6 +187,7 @@ namespace Example
 			if (c is InputField input) return "[input] " + input.text;
 			Sprite sprite = c is Image image && image.enabled && image.color.a > 0 ? image.overrideSprite ?? image.sprite : null;
 			if (sprite != null) return string.Format("<{0} {1}x{2}>", sprite.name ?? "picture", sprite.rect.width, sprite.rect.height);
+			if (c is VSIngameEmojiScript emoji && emoji.show) return "[flying from " + emoji.fromPos + " at " + emoji.image.transform.position + "]";
 			if (c is PagingScript paging) return string.Format("[page {0} of {1}]", paging.index + 1, paging.GetComponent<ScrollRect>().content.childCount);
 			return null;
 		}

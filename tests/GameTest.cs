@@ -33,6 +33,36 @@ public abstract class GameTest : IDisposable
 
 	protected string Log { get { return log.ToString(); } }
 
+	/// Lets time pass, half a second a step, until the screen shows the text.
+	protected string Until(string text, float seconds)
+	{
+		for (float waited = 0; waited <= seconds; waited += 0.5f)
+		{
+			string screen = Run("wait 0.5");
+			if (screen.Contains(text)) return screen;
+		}
+		throw new Xunit.Sdk.XunitException("not on the screen within " + seconds + " s: " + text + "\n" + host.Screen());
+	}
+
+	/// Taps each field twice: the first tap selects it, the second throws at it.
+	protected string Throw(params string[] fields) { return Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(fields, f => new[] { "tap " + f, "tap " + f }))); }
+
+	/// The selected and broken fields of the board on the screen.
+	protected static string Board(string screen) { return System.Text.RegularExpressions.Regex.Match(screen, "board: selected (.*)").Groups[1].Value; }
+
+	/// Three darts S1, DOUBLE, TRIPLE, in that order, that make the target from standing fields.
+	protected static string[] Straight(int target, Func<string, bool> standing)
+	{
+		for (int a = 1; a <= 20; a++)
+			for (int b = 1; b <= 20; b++)
+				for (int c = 1; c <= 20; c++)
+				{
+					string[] darts = { "S1_" + a, "DOUBLE_" + b, "TRIPLE_" + c };
+					if (a + 2 * b + 3 * c == target && System.Linq.Enumerable.All(darts, standing)) return darts;
+				}
+		return null;
+	}
+
 	/// The active components of a type, in hierarchy order.
 	protected static T[] Live<T>() { return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(Engine.LiveObjects(false), g => g.GetComponents<T>())); }
 

@@ -13,10 +13,6 @@ public class SingleGameTests : GameTest
 
 	GameManager Game { get { return GameManager.Instance; } }
 
-	string Throw(params string[] fields) { return Run(fields.SelectMany(f => new[] { "tap " + f, "tap " + f }).ToArray()); }
-
-	static string Board(string screen) { return Regex.Match(screen, "board: selected (.*)").Groups[1].Value; }
-
 	string StartGame()
 	{
 		string loading = Run("press ProfileUIScript.OnStartSingleGame");
@@ -28,19 +24,10 @@ public class SingleGameTests : GameTest
 		return Run("wait 2");
 	}
 
-	/// Three darts S1, DOUBLE, TRIPLE that make the round's target, from fields still on the board.
 	string[] Straight(string screen)
 	{
-		int target = Game.GetCurrentRoundTargetScore();
-		string broken = Board(screen);
-		for (int a = 1; a <= 20; a++)
-			for (int b = 1; b <= 20; b++)
-				for (int c = 1; c <= 20; c++)
-				{
-					string[] darts = { "S1_" + a, "DOUBLE_" + b, "TRIPLE_" + c };
-					if (a + 2 * b + 3 * c == target && !darts.Any(d => broken.Contains(d + " ") || broken.EndsWith(d))) return darts;
-				}
-		return null;
+		string broken = Board(screen) + " ";
+		return Straight(Game.GetCurrentRoundTargetScore(), dart => !broken.Contains(dart + " "));
 	}
 
 	[Fact]

@@ -122,11 +122,12 @@ namespace UnityEngine
 					if (m != null) Call(b, m, null);
 				}
 			}
-			foreach (Behaviour b in LiveBehaviours()) if (b.isActiveAndEnabled && b.started) Call(b, "Update");
-			foreach (MonoBehaviour m in LiveBehaviours().OfType<MonoBehaviour>()) StepCoroutines(m);
+			List<Behaviour> live = LiveBehaviours();
+			foreach (Behaviour b in live) if (b.isActiveAndEnabled && b.started) Call(b, "Update");
+			foreach (MonoBehaviour m in live.OfType<MonoBehaviour>()) if (m.gameObject.activeInHierarchy) StepCoroutines(m);
 			RunInvokes();
 			GUI.labels.Clear();
-			foreach (Behaviour b in LiveBehaviours()) if (b.isActiveAndEnabled && b.started) Call(b, "OnGUI");
+			foreach (Behaviour b in live) if (b.isActiveAndEnabled && b.started) Call(b, "OnGUI");
 
 			foreach (Object o in destroyQueue.ToList()) DestroyNow(o);
 			destroyQueue.Clear();

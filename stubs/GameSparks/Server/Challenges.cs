@@ -166,9 +166,7 @@ namespace GameSparks.Server
 					return;
 				case "ACTION_GainFish":
 					JObject fish = (JObject)m.Data["globalFishes"][(string)request["FISH_ID"] ?? ""];
-					// The field that completes the fish is still selected here: the game sends the
-					// catch before the shot that breaks it.
-					if (fish == null || (string)fish["status"] != "active" || fish["location"].Values<string>().Any(id => (string)fields[id]["status"] == "active"))
+					if (fish == null || (string)fish["status"] != "active" || fish["location"].Values<string>().Any(id => (string)fields[id]["status"] != "broken"))
 						throw new ServerError("FISH_ID", "NOT_GAINED");
 					fish["status"] = "inactive";
 					m.Stat(me.id)["playerScore"] = (long)m.Stat(me.id)["playerScore"] + (long)fish["score"];
