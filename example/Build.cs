@@ -46,12 +46,13 @@ namespace Example
 			return image;
 		}
 
-		/// A button wired, as in the editor, to the public method of the target; named after it.
-		public static Button Button(Transform parent, UnityEngine.Object target, string method)
+		/// A button wired, as in the editor, to the public method of the target (with the argument
+		/// it takes, if any); named after the method.
+		public static Button Button(Transform parent, UnityEngine.Object target, string method, UnityEngine.Object argument = null)
 		{
 			Button button = Object(method, parent).AddComponent<Button>();
 			Label(button.transform, "Text", method);
-			button.onClick.AddPersistentListener(target, method);
+			button.onClick.AddPersistentListener(target, method, argument);
 			return button;
 		}
 

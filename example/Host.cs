@@ -52,12 +52,12 @@ namespace Example
 			return (BonusTypes.Where(b => (bonus.bounsBitmask & b.Key) != 0).Select(b => b.Value).FirstOrDefault(), bonus.value);
 		}
 
-		/// Starts the game afresh at the menu.
-		public void Start()
+		/// Starts the game afresh at its first scene, the menu, or at the scene named.
+		public void Start(string scene = "MenuScene")
 		{
 			Engine.Reset();
 			GS.Reset();
-			Engine.LoadScene("MenuScene");
+			Engine.LoadScene(scene);
 			Engine.Run(SettleSeconds);
 		}
 
@@ -124,7 +124,7 @@ namespace Example
 			Component target = Target(m.Groups[1].Value, m.Groups[2].Value);
 			MethodInfo method = target.GetType().GetMethod(m.Groups[3].Value, BindingFlags.Public | BindingFlags.Instance);
 			if (method == null) return "no public method " + argument;
-			try { method.Invoke(target, method.GetParameters().Select(p => (object)null).ToArray()); }
+			try { method.Invoke(target, method.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue : null).ToArray()); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			return null;
 		}
@@ -188,6 +188,11 @@ namespace Example
 			Sprite sprite = c is Image image && image.enabled && image.color.a > 0 ? image.overrideSprite ?? image.sprite : null;
 			if (sprite != null) return string.Format("<{0} {1}x{2}>", sprite.name ?? "picture", sprite.rect.width, sprite.rect.height);
 			if (c is VSIngameEmojiScript emoji && emoji.show) return "[flying from " + emoji.fromPos + " at " + emoji.image.transform.position + "]";
+			if (c is RawImage raw && raw.texture != null) return string.Format("<{0} {1}x{2}>", raw.texture.name, raw.texture.width, raw.texture.height);
+			if (c is ParticleSystem particles && (particles.isPlaying || particles.particleCount > 0))
+				return string.Format("[particles at {0}{1}, {2} emitted]", c.transform.position, particles.isPlaying ? " playing" : string.Empty, particles.particleCount);
+			if (c is ScrollRect scroll && (scroll.horizontalNormalizedPosition != 0 || scroll.verticalNormalizedPosition != 0))
+				return string.Format(System.Globalization.CultureInfo.InvariantCulture, "[scrolled to x={0:0.00} y={1:0.00}]", scroll.horizontalNormalizedPosition, scroll.verticalNormalizedPosition);
 			if (c is PagingScript paging) return string.Format("[page {0} of {1}]", paging.index + 1, paging.GetComponent<ScrollRect>().content.childCount);
 			return null;
 		}

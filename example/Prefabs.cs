@@ -132,6 +132,21 @@ namespace Example
 			return draw.gameObject;
 		}
 
+		/// A tap's effect: shown by TouchEffect, its clip's end hides it again (DismissScript).
+		public static GameObject TouchEffect()
+		{
+			return Engine.BuildAsset(() =>
+			{
+				GameObject effect = Build.Object("TouchEffect", null, false);
+				effect.AddComponent<DismissScript>();
+				effect.AddComponent<Image>().sprite = Build.Blank("touch", 32, 32);
+				Animator animator = effect.AddComponent<Animator>();
+				animator.clipLength = 1f;
+				animator.clipEvent = "InActive";
+				return effect;
+			});
+		}
+
 		// ---- the board: two area styles with four pieces at their rings, and the bull ----
 
 		const float PieceRadius = 0.35f;
@@ -165,10 +180,12 @@ namespace Example
 			return board;
 		}
 
-		static GameObject Fish(string name)
+		/// A bonus fish, drawn above the board.
+		public static GameObject Fish(string name)
 		{
 			GameObject fish = Build.Object(name);
 			fish.AddComponent<BonusFishScript>();
+			fish.AddComponent<RenderOrder>().renderOrder = 5;
 			fish.GetComponent<SpriteRenderer>().sprite = Build.Blank(name.ToLowerInvariant(), 16, 8);
 			fish.GetComponent<CircleCollider2D>().radius = 0.3f;
 			return fish;
@@ -179,6 +196,7 @@ namespace Example
 			GameObject ps = Build.Object("GlassExplodePS");
 			ps.AddComponent<ParticleSystem>();
 			ps.AddComponent<ParticleSystemRenderer>();
+			ps.AddComponent<ParticleRenderOrder>();
 			return ps;
 		}
 	}

@@ -13,6 +13,8 @@ namespace Example
 			Engine.RegisterScene("MenuScene", MenuScene);
 			Engine.RegisterScene("SingleGameScene", SingleGameScene);
 			Engine.RegisterScene("VSGameScene", VSGameScene);
+			Engine.RegisterScene("TestScene", TestScene);
+			Engine.RegisterScene("DemoScene", DemoScene);
 		}
 
 		static GameObject Canvas()
@@ -46,6 +48,10 @@ namespace Example
 			gameCenter.text = login.BtnGameCenterLogin.GetComponentInChildren<Text>();
 			foreach (GameObject button in new[] { login.BtnGuestLogin, login.BtnFacebookLogin, login.BtnGameCenterLogin, login.BtnGooglePlayLogin })
 				button.SetActive(false);
+			Button test = Build.Button(canvas.transform, menu, "OnTestButtion");
+			test.onClick = new Button.ButtonClickedEvent();
+			test.onClick.AddPersistentListener(menu, "OnTestButtion", test.gameObject);
+			test.transform.localPosition = new Vector3(540, 960, 0);
 		}
 
 		static ChancePanelScript ChancePanel(Transform parent)
@@ -69,6 +75,9 @@ namespace Example
 			game.txtTarget = Build.Label(canvas.transform, "txtTarget", string.Empty);
 			game.txtScore = Build.Label(canvas.transform, "txtScore", string.Empty);
 			game.chancePanel = ChancePanel(canvas.transform);
+			TouchEffect touch = Build.Object("TouchEffect", canvas.transform).AddComponent<TouchEffect>();
+			touch.canvas = game.canvas;
+			touch.prefab = Prefabs.TouchEffect();
 		}
 
 		static void VSGameScene()
@@ -93,6 +102,54 @@ namespace Example
 			Build.Add<ScoreTargetPanelUIScript>("ScoreTargetPanel", canvas.transform);
 			Build.Buttons(Build.Add<DropLeftMenuScript>("DropLeftMenu", canvas.transform), "OnEmojiFingerThumb", "OnEmojiConfuse", "OnEmojiLOL", "OnEmojiSmile", "OnEmojiCry");
 			Build.Button(canvas.transform, game, "OnSwitchButton");
+		}
+	
+		/// The test harness: a versus board with a fish, the avatars, the chance panel and the
+		/// development components.
+		static void TestScene()
+		{
+			Build.Object("Main Camera").AddComponent<Camera>();
+			Build.Object("FPS").AddComponent<FPSDisplay>();
+			CreateBoard board = Prefabs.Board("VSGameBoard");
+			VSGameBoard gameBoard = board.gameObject.AddComponent<VSGameBoard>();
+			board.GenerateNewVSBoard(null);
+
+			GameObject canvas = Canvas();
+			Test test = Build.Object("Test").AddComponent<Test>();
+			test.canvas = canvas.transform;
+			test.gameboard = gameBoard;
+			test.fish = Prefabs.Fish("Fish").GetComponent<BonusFishScript>();
+			test.target = Build.Object("target", canvas.transform);
+			test.SwapableAvatar = Build.Add<SwapableAvatarUI>("SwapableAvatarUI", canvas.transform);
+			test.ChancePanel = ChancePanel(canvas.transform);
+			Build.Buttons(test, "SwitchAvatar", "ShowPopup");
+
+			ConstantlyMovingScrollRect scroll = Build.Object("AutoScroll", canvas.transform).AddComponent<ConstantlyMovingScrollRect>();
+			Build.Fill(scroll.GetComponent<ScrollRect>());
+			HoleInImage hole = Build.Add<HoleInImage>("HoleInImage", canvas.transform);
+			hole.image.texture = new Texture2D(522, 522) { name = "photo" };
+			hole.holeTex = new Texture2D(512, 512) { name = "hole" };
+			hole.holeTex.SetPixels(Enumerable.Range(0, 512 * 512).Select(i => (i % 512 - 256) * (i % 512 - 256) + (i / 512 - 256) * (i / 512 - 256) < 100 * 100 ? Color.white : Color.black).ToArray());
+			ParticlesPlayer particles = Build.Add<ParticlesPlayer>("Particles", canvas.transform);
+			Build.Buttons(particles, "ShowParticles", "StartContinuousEmission", "StopEmission");
+			Build.Buttons(Build.Add<ParticlesDisplayer>("ParticlesDisplayer", canvas.transform), "ResetPosition");
+			TableCellBattleListScript cell = Build.Add<TableCellBattleListScript>("BattleListCell", canvas.transform);
+			Build.Buttons(cell, "OnActionClick");
+
+			SwapableAvatar avatar = Build.Object("SwapableAvatar").AddComponent<SwapableAvatar>();
+			avatar.gameObject.AddComponent<Animator>();
+			avatar.spriteA = Build.Object("spriteA", avatar.transform).AddComponent<SpriteRenderer>();
+			avatar.spriteB = Build.Object("spriteB", avatar.transform).AddComponent<SpriteRenderer>();
+			Build.Object("TextMesh").AddComponent<MeshRenderer>().gameObject.AddComponent<SortingLayerExposer>().SortingOrder = 3;
+		}
+
+		/// The photo demo: a picture from the phone's camera or gallery, through the native interface.
+		static void DemoScene()
+		{
+			Build.Object("Main Camera").AddComponent<Camera>();
+			GameObject canvas = Canvas();
+			DemoSceneScript demo = Build.Add<DemoSceneScript>("Demo", canvas.transform);
+			Build.Buttons(demo, "OnLoadPhotoGallery", "OnLoadCamera");
 		}
 	}
 }

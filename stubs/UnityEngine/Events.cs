@@ -10,20 +10,21 @@ namespace UnityEngine.Events
 
 	public class UnityEvent
 	{
-		readonly List<(Object target, string method)> _persistent = new List<(Object, string)>();
+		readonly List<(Object target, string method, Object argument)> _persistent = new List<(Object, string, Object)>();
 		readonly List<UnityAction> _listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { _listeners.Add(call); }
 		/// Removes the runtime listeners; the persistent calls stay, as in Unity.
 		public void RemoveAllListeners() { _listeners.Clear(); }
 
-		/// Wires a method of an object, as the scene editor does (the stand-in's own).
-		public void AddPersistentListener(Object target, string method) { _persistent.Add((target, method)); }
+		/// Wires a method of an object, with an object argument if it takes one, as the scene editor
+		/// does (the stand-in's own).
+		public void AddPersistentListener(Object target, string method, Object argument = null) { _persistent.Add((target, method, argument)); }
 
 		public void Invoke()
 		{
 			foreach (var call in _persistent.ToList())
-				if (call.target) Engine.Call(call.target, Engine.FindMethod(call.target.GetType(), call.method), null);
+				if (call.target) Engine.Call(call.target, Engine.FindMethod(call.target.GetType(), call.method), new object[] { call.argument });
 			foreach (UnityAction listener in _listeners.ToList())
 			{
 				try { listener(); }
@@ -34,7 +35,7 @@ namespace UnityEngine.Events
 		internal UnityEvent CopyRemapped(Func<Object, Object> remap)
 		{
 			UnityEvent copy = (UnityEvent)Activator.CreateInstance(GetType());
-			foreach (var call in _persistent) copy._persistent.Add((remap(call.target), call.method));
+			foreach (var call in _persistent) copy._persistent.Add((remap(call.target), call.method, call.argument == null ? null : remap(call.argument)));
 			return copy;
 		}
 	}
