@@ -81,7 +81,7 @@ namespace Example
 					default: note = "unknown command: " + words[0] + " (press, click, type, tap, wait, photo)"; break;
 				}
 			}
-			catch (Exception e) when (!(e is TargetInvocationException))
+			catch (Exception e)
 			{
 				note = e.Message;
 			}

@@ -108,7 +108,6 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.frameCount++;
-			Time.deltaTime = FrameTime;
 			Time.time += FrameTime;
 
 			RunStarts();
@@ -116,11 +115,7 @@ namespace UnityEngine
 			{
 				GameObject target = pendingTapTarget;
 				pendingTapTarget = null;
-				foreach (Behaviour b in target.components.OfType<Behaviour>().Where(b => b.isActiveAndEnabled).ToList())
-				{
-					MethodInfo m = FindMethod(b.GetType(), "OnMouseDown");
-					if (m != null) Call(b, m, null);
-				}
+				foreach (Behaviour b in target.components.OfType<Behaviour>().Where(b => b.isActiveAndEnabled).ToList()) Call(b, "OnMouseDown");
 			}
 			List<Behaviour> live = LiveBehaviours();
 			foreach (Behaviour b in live) if (b.isActiveAndEnabled && b.started) Call(b, "Update");

@@ -11,7 +11,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time { get; internal set; }
-		public static float deltaTime { get; internal set; } = Engine.FrameTime;
+		public static float deltaTime { get { return Engine.FrameTime; } }
 		public static int frameCount { get; internal set; }
 	}
 

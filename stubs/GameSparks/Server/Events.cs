@@ -98,8 +98,7 @@ namespace GameSparks.Server
 			foreach (string key in StatKeys) stat[key] = p.stat[key] ?? 0;
 			stat["LAST_ONLINE"] = p.lastSeen;
 			stat["ONLINE_AT"] = p.onlineAt;
-			stat["MAX_ONLINE_DURATION"] = Math.Max((long?)p.stat["MAX_ONLINE_DURATION"] ?? 0, p.lastSeen - p.onlineAt);
-			p.stat["MAX_ONLINE_DURATION"] = stat["MAX_ONLINE_DURATION"];
+			stat["MAX_ONLINE_DURATION"] = p.stat["MAX_ONLINE_DURATION"] ?? 0;
 			return stat;
 		}
 

@@ -101,7 +101,11 @@ namespace GameSparks.Server
 			{
 				Load();
 				Player me = Find(connection.PlayerId);
-				if (me != null) me.lastSeen = Now;
+				if (me != null)
+				{
+					me.lastSeen = Now;
+					me.stat["MAX_ONLINE_DURATION"] = Math.Max((long?)me.stat["MAX_ONLINE_DURATION"] ?? 0, me.lastSeen - me.onlineAt);
+				}
 				response = Answer(connection, me, type, request);
 				Save();
 			}
