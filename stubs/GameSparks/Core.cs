@@ -33,13 +33,19 @@ namespace GameSparks.Core
 			return obj[key] is JArray a ? a.OfType<JObject>().Select(o => new GSData(o)).ToList() : null;
 		}
 		public override string ToString() { return JSON; }
+
+		/// A value as the JSON sent to the backend.
+		internal static JToken ToJson(object value)
+		{
+			return value is GSData d ? d.obj.DeepClone() : value == null ? JValue.CreateNull() : JToken.FromObject(value);
+		}
 	}
 
 	public class GSRequestData : GSData
 	{
 		public GSRequestData Add(string key, object value)
 		{
-			obj[key] = value is GSData d ? d.obj.DeepClone() : value == null ? JValue.CreateNull() : JToken.FromObject(value);
+			obj[key] = ToJson(value);
 			return this;
 		}
 	}

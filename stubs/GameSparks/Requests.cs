@@ -15,7 +15,7 @@ namespace GameSparks.Api.Requests
 
 		protected TRequest Set(string key, object value)
 		{
-			request[key] = value is GSData d ? d.obj.DeepClone() : value == null ? JValue.CreateNull() : JToken.FromObject(value);
+			request[key] = GSData.ToJson(value);
 			return (TRequest)this;
 		}
 
