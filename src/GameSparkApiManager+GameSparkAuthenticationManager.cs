@@ -65,6 +65,7 @@ public class UserLogin
 	{
 		PlayerPrefs.SetString(kPLAYER_PREFS_USER_NAME, email);
 		PlayerPrefs.SetString(kPLAYER_PREFS_USER_PASSWORD, password);
+		_currentUser = null;
 	}
 	
 	static public void SaveUser(AccountDetailsResponse resposne)

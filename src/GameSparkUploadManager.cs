@@ -59,6 +59,7 @@ public class GameSparkUploadManager : Singleton<GameSparkUploadManager> {
 		if (www.text != null) {
 			Debug.Log("UploadImageData - text: " + www.text);
 		}
+		www.Dispose();
 
 	}
 
@@ -73,7 +74,7 @@ public class GameSparkUploadManager : Singleton<GameSparkUploadManager> {
 	void OnUploadCompletMessage (UploadCompleteMessage message) {
 
 		Action<GameSparkUploadCallback> callback = _dict[message.UploadData.BaseData.GetString("origFileName")];
-		_dict.Remove(message.UploadData.FileName);
+		_dict.Remove(message.UploadData.BaseData.GetString("origFileName"));
 
 		GetUploadedRequest request = new GetUploadedRequest ();
 		request.SetUploadId (message.UploadId);

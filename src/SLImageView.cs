@@ -16,8 +16,9 @@ public class SLImageView : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A cached file is used even when this object is inactive; only the download path needs an
-	/// active object. A null uploadId still passes this check, giving the path ".../.png".
+	/// A cached file and the placeholder are used even when this object is inactive; only the
+	/// download path needs an active object. A null uploadId still passes the cache check, giving
+	/// the path ".../.png".
 	/// </summary>
 	public void SetImageWithUploadId(string uploadId, string placeHolderImagePath) {
 		string filePath = FilePathForPNG(uploadId);
@@ -32,7 +33,7 @@ public class SLImageView : MonoBehaviour {
 
 		// StartCoroutine fails on an inactive object, so return before sending a request whose
 		// callback would start one.
-		if (!isActiveAndEnabled)
+		if (!isActiveAndEnabled && !string.IsNullOrEmpty(uploadId))
 			return;
 
 		if (string.Empty.Equals (uploadId) || uploadId == null) {
@@ -73,6 +74,7 @@ public class SLImageView : MonoBehaviour {
 		Debug.Log ("LoadImageFromFilePath error :" + www.error);
 		Debug.Log ("LoadImageFromFilePath error :" + www.texture);
 		www.LoadImageIntoTexture(GetComponent<Image> ().sprite.texture);
+		www.Dispose();
 	}
 		       
 	void LoadFileIntoImage (string filePath)
@@ -82,6 +84,7 @@ public class SLImageView : MonoBehaviour {
 		var texture = new Texture2D(2,2);
 		texture.LoadImage(pngDataBtyeArray);
 		GetComponent<Image> ().sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+		GetComponent<Image> ().color = Color.white;
 
 
 	}
@@ -130,6 +133,7 @@ public class SLImageView : MonoBehaviour {
 		}
 
 		GetComponent<Image> ().preserveAspect = true;
+		www.Dispose();
 	}
 
 

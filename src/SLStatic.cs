@@ -48,6 +48,7 @@ public class SLStatic
         }
         // Set on every path so both remote and fallback sprites keep their aspect ratio.
         imgView.preserveAspect = true;
+        www.Dispose();
     }
 
     /// <summary>

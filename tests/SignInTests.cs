@@ -99,6 +99,12 @@ public class SignInTests : GameTest
 		api.GetAccountDetails(response => details = response);
 		Run("wait 0.1");
 		Assert.Equal("David", details.DisplayName);
+		api.RegisterByEmail("Frank", "frank@example.com", "other");
+		Run("wait 0.1");
+		api.Authenticate();
+		api.GetAccountDetails(response => details = response);
+		Run("wait 0.1");
+		Assert.Equal("Frank", details.DisplayName);
 
 		int updates = 0;
 		MyUserSingleton.OnMyUserRatingInfoUpdatedListener += () => updates++;

@@ -127,7 +127,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly Dictionary<string, Func<string, WWWForm, byte[]>> handlers = new Dictionary<string, Func<string, WWWForm, byte[]>>();
 
@@ -164,5 +164,7 @@ namespace UnityEngine
 			}
 		}
 		public void LoadImageIntoTexture(Texture2D texture) { texture.LoadImage(bytes); }
+		/// The bytes were read at once: there is no native request to release.
+		public void Dispose() { }
 	}
 }
