@@ -357,8 +357,8 @@ public class GameManager : Singleton<GameManager>
     }
     public bool IsRoundRemain()
     {
-        // Rounds 0 to 25 are playable, 26 in all.
-        return currentRound < 26;
+        // Rounds 0 to 26 are playable, 27 in all.
+        return currentRound < 27;
     }
     public long GetLegTargetScore(int leg)
     {

@@ -53,7 +53,7 @@ public class RoundDoneUIScript : BasePopupScript<bool> {
         // These are localization keys, not display text.
         string[] ratingTitle = {"GREAT", "EXCELLENT", "GOOD", "WELL_DONE", "PERFECT", "UNBLIEVABLE", "CRAZY", "INSANCE"};
 
-        int range = UnityEngine.Random.Range(0, ratingTitle.Length-1);
+        int range = UnityEngine.Random.Range(0, ratingTitle.Length);
         txtTitle.text = LocalizationManager.instance.GetLocalizedValue(ratingTitle[range]);
 	}
 

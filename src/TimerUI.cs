@@ -36,8 +36,8 @@ public class TimerUI : MonoBehaviour
 
     public void StartCountDown(int countDown)
     {
-        // Each start resets the timer to 60 seconds.
-        _time.Value = 60;
+        // Each start resets the timer to the given seconds.
+        _time.Value = countDown;
 
         _start = true;
     }

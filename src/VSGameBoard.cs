@@ -206,7 +206,7 @@ public class VSGameBoard : MonoBehaviour
 
     /// <summary>
     /// The first tap selects a piece, tapping another piece moves the selection, and tapping the
-    /// selected piece again breaks it.
+    /// selected piece again breaks it and clears the selection.
     /// </summary>
     private void HandleBoardPieceOnTouchToggled (BoardPiece bp)
     {
@@ -217,6 +217,7 @@ public class VSGameBoard : MonoBehaviour
             {
                 // Player tap the selected piece --> Do break it automatically, while Watchers still need to wait for their turn
                 this.BreakField(bp.FieldData.id);
+                this._selectedPiece = null;
                 // The fish check runs only when someone listens. It reports every fish whose
                 // fields are all cleared, including fish already cleared on earlier turns.
                 if (OnVSGameBoardOnEliminateListener != null)

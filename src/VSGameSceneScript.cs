@@ -433,6 +433,7 @@ public class VSGameSceneScript : MonoBehaviour {
 
 	private void HandleEndTurnManually(GameSparkScriptData scriptData) {
 		if (scriptData == null) throw new System.NullReferenceException();
+		StopCountDown ();
 		// When the game is ending, no new round or turn banner is shown.
 		if (scriptData.shouldEndGame == true) {
 			return; 

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The scene components whose rules can break: triangulation, paging, the counting text and the
-// pool of tap effects.
+// The scene components whose rules can break: triangulation, paging, the counting text, the timer
+// and the pool of tap effects.
 public class ComponentTests : GameTest
 {
 	static float SignedArea(Vector2[] points, int a, int b, int c)
@@ -65,6 +65,17 @@ public class ComponentTests : GameTest
 		Assert.InRange(long.Parse(go.GetComponent<Text>().text), 1007, 1009);
 		Engine.Run(1.5f);
 		Assert.Equal("1016", go.GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void TheTimerCountsDownFromTheSecondsItIsGiven()
+	{
+		GameObject go = new GameObject("timer");
+		TimerUI timer = go.AddComponent<TimerUI>();
+		timer.txtTime = go.AddComponent<Text>();
+		Engine.Frame();
+		timer.StartCountDown(30);
+		Assert.Equal("30", timer.txtTime.text);
 	}
 
 	[Fact]

@@ -115,5 +115,9 @@ public class GameRulesTests : IDisposable
 		Assert.Contains("TRIPLE_20", ids);
 		for (int round = 0; round < 27; round++)
 			Assert.Equal(game.gameSet.gameRounds[round].fieldData.Take(3).Sum(f => f.value), game.GetRoundTargetScore(round));
+		game.currentRound = 26;
+		Assert.True(game.IsRoundRemain());
+		game.currentRound = 27;
+		Assert.False(game.IsRoundRemain());
 	}
 }

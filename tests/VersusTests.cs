@@ -167,17 +167,21 @@ public class VersusTests : GameTest
 		string result = PlayToTheEnd();
 		Assert.Contains("Canvas/VSGameResultDrawUI(Clone)/txtTitle: DRAWN", result);
 		Assert.Contains("Canvas/VSGameResultDrawUI(Clone)/txtScore: 1000", result);
+		string timer = Regex.Match(result, "Canvas/TimerUI/txtTime: .*").Value;
+		Assert.Contains(timer, Run("wait 3"));
 		Assert.Contains(Screens.Profile + "myRating: 1000", Run("press VSGameResultDrawUIScript.OnHome"));
 	}
 
 	[Fact]
 	public void BothFormsOfSurrenderLoseTheGame()
 	{
+		Run("press ProfileUIScript.OnEditProfile", "photo " + Picture(40, 30), "press EditProfileUIScript.OnConfirm");
 		Match();
 		GameSparkApiManager.Instance.SendActionSurrender(Challenge.challengeId);
 		string lost = Until("VSGameResultLostUI", 6);
 		Assert.Contains("Canvas/VSGameResultLostUI(Clone)/txtTitle: DEFEAT", lost);
 		Assert.Contains("Canvas/VSGameResultLostUI(Clone)/txtDelta: -16", lost);
+		Assert.Contains("Canvas/VSGameResultLostUI(Clone)/imgAvatar <picture 40x30>", lost);
 		Assert.Contains("Canvas/VSGameResultLostUI(Clone)/txtScore: 984", Run("wait 3"));
 
 		Run("click btnHome");
@@ -216,6 +220,7 @@ public class VersusTests : GameTest
 		Assert.Contains("board: FISH_B", refused);
 
 		MyTurn();
+		Assert.StartsWith(fields[3] + ";", Board(Run("tap " + fields[3])));
 		Run("tap " + fields[3]);
 		Assert.Equal(2, reported);
 		Assert.DoesNotContain("board: FISH_B", Throw(Challenge.scriptData.globalDartboardFields.Values.First(f => f.status == "active").id));
