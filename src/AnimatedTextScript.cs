@@ -37,13 +37,14 @@ public class AnimatedTextScript : MonoBehaviour
 
         }
     }
-    void Enable()
+    void OnEnable()
     {
         animated = false;
     }
 
     public void StartAnimation()
     {
+        time = 0;
         animated = true;
     }
 

@@ -140,9 +140,9 @@ public class EditProfileUIScript : BasePopupScript<bool> {
 						simpleLoading2.Dismiss ();
 							if (updatedInfo != null) {
 							Singleton<MyUserSingleton> .Instance.Info = updatedInfo;
-							}
-							// Sets the preview even when the profile update returned null.
+							// The preview changes only after the server accepted the new avatar.
 							imgProfile.sprite = SLStatic.CreateSpriteFromBase64String (base64String);
+							}
 					});
 				}
 			});

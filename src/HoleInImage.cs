@@ -9,7 +9,7 @@ public class HoleInImage : MonoBehaviour {
 	{
 		Texture2D tex = image.texture as Texture2D;
 
-		Color[] pixels = new Color[512 * 512];
+		Color[] pixels = tex.GetPixels(10, 10, 512, 512);
 
 		Color[] holePixels = holeTex.GetPixels();
 		//Iterate through every pixel

@@ -29,9 +29,9 @@ public class PagingScript : MonoBehaviour
         else
         {
             _draging = false;
-            // While untouched, a scroll position nearer another page adopts that page, unless
+            // While untouched, a scroll position off its page moves to the nearest page, unless
             // AnimateToIndex picked the target.
-            if (index != indexFromNormalizedPosition(_scrollView.horizontalNormalizedPosition))
+            if (Mathf.Abs(_scrollView.horizontalNormalizedPosition - normalizedPosition(index)) >= 0.01f)
             {
                 if (!_onSetFunctionally) {
                     index = this.indexFromNormalizedPosition(this._scrollView.horizontalNormalizedPosition);

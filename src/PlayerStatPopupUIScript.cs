@@ -55,7 +55,7 @@ public class PlayerStatPopupUIScript : MonoBehaviour
         // LAST_ONLINE is in milliseconds, hence the /1000. It must hold a value, because .Value on
         // an empty nullable throws.
         statLastOnline.value.text =
-            string.Format("{0:yyyy-MM-dd hh:mm}", PlayerStatPopupUIScript.UnixTimeStampToDateTime(stat.LAST_ONLINE.Value/1000));
+            string.Format("{0:yyyy-MM-dd HH:mm}", PlayerStatPopupUIScript.UnixTimeStampToDateTime(stat.LAST_ONLINE.Value/1000));
 
         // MAX_ONLINE_DURATION is in milliseconds, so 3,723,000 shows as 01:02:03.
         statMaxDuration.value.text =

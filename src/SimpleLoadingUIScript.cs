@@ -13,12 +13,11 @@ public class SimpleLoadingUIScript: BasePopupScript<bool>
     }
 
     /// <summary>
-    /// Dismisses at most one active loading popup per call; if none is found, nothing happens.
+    /// Dismisses every active loading popup; if none is found, nothing happens.
     /// </summary>
     public static void DismissAll()
     {
-        SimpleLoadingUIScript loading = GameObject.FindObjectOfType<SimpleLoadingUIScript>();
-        if (loading != null) {
+        foreach (SimpleLoadingUIScript loading in GameObject.FindObjectsOfType<SimpleLoadingUIScript>()) {
             loading.Dismiss();
         }
 

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The scene components whose rules can break: triangulation, paging, the counting text, the timer
-// and the pool of tap effects.
+// The scene components whose rules can break: triangulation, paging, the counting text, the hole
+// in an image, the timer and the pool of tap effects.
 public class ComponentTests : GameTest
 {
 	static float SignedArea(Vector2[] points, int a, int b, int c)
@@ -38,6 +38,9 @@ public class ComponentTests : GameTest
 		Run("wait 1");
 		Assert.Equal(1, paging.index);
 		Assert.Equal(1f, scroll.horizontalNormalizedPosition);
+		scroll.horizontalNormalizedPosition = 0.9f;
+		Run("wait 1");
+		Assert.Equal(1f, scroll.horizontalNormalizedPosition);
 
 		scroll.horizontalNormalizedPosition = 0.4f;
 		Engine.Tap(paging.gameObject, Vector2.zero);
@@ -65,6 +68,22 @@ public class ComponentTests : GameTest
 		Assert.InRange(long.Parse(go.GetComponent<Text>().text), 1007, 1009);
 		Engine.Run(1.5f);
 		Assert.Equal("1016", go.GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void AHoleMakesOnlyItsOwnPixelsOfTheImageTransparent()
+	{
+		GameObject go = new GameObject("hole");
+		HoleInImage hole = go.AddComponent<HoleInImage>();
+		hole.image = go.AddComponent<RawImage>();
+		Texture2D photo = new Texture2D(522, 522);
+		photo.SetPixels(Enumerable.Repeat(Color.red, 522 * 522).ToArray());
+		hole.image.texture = photo;
+		hole.holeTex = new Texture2D(512, 512);
+		hole.holeTex.SetPixels(Enumerable.Range(0, 512 * 512).Select(i => i == 0 ? Color.white : Color.black).ToArray());
+		Engine.Frame();
+		Assert.Equal(new Color(1, 0, 0, 0), photo.GetPixel(10, 10));
+		Assert.Equal(Color.red, photo.GetPixel(11, 10));
 	}
 
 	[Fact]

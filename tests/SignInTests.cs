@@ -59,6 +59,10 @@ public class SignInTests : GameTest
 		Assert.Matches(stat + "statWin/value: 0", stats);
 		Assert.Matches(stat + @"statLastOnline/value: \d{4}-\d\d-\d\d \d\d:\d\d", stats);
 		Assert.Matches(stat + @"statMaxDuration/value: \d\d:\d\d:\d\d", stats);
+
+		long afternoon = new DateTimeOffset(new DateTime(2026, 12, 14, 15, 30, 0, DateTimeKind.Local)).ToUnixTimeMilliseconds();
+		Live<PlayerStatPopupUIScript>()[0].SetStat(new GameSparkPlayerStat { LAST_ONLINE = afternoon });
+		Assert.Matches(stat + "statLastOnline/value: 2026-12-14 15:30", host.Screen());
 	}
 
 	[Fact]

@@ -74,6 +74,13 @@ namespace UnityEngine
 		public byte[] EncodeToPNG() { return _png; }
 
 		public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+		{
+			Color[] block = new Color[blockWidth * blockHeight];
+			for (int row = 0; row < blockHeight; row++)
+				Array.Copy(Pixels, (y + row) * width + x, block, row * blockWidth, blockWidth);
+			return block;
+		}
 		public Color GetPixel(int x, int y) { return Pixels[y * width + x]; }
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
 		{

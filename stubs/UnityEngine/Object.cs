@@ -51,6 +51,7 @@ namespace UnityEngine
 			go.transform.root.gameObject.persistent = true;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.LiveObjects(false).SelectMany(g => g.components).OfType<T>().ToArray(); }
 		public static Object FindObjectOfType(Type type)
 		{
 			return Engine.LiveObjects(false).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
