@@ -64,8 +64,8 @@ public class CreateBoard : MonoBehaviour {
 			Quaternion rotationStyle1 = Quaternion.Euler (new Vector3 (0, 0, 36 * i));
 			Quaternion rotationStyle2 = Quaternion.Euler (new Vector3 (0, 0, 18 + 36 * i));
 
-			GameObject areaObject1 = (GameObject)Instantiate (this.prefabStyle1, this.transform.position, rotationStyle1, this.transform);
-			GameObject areaObject2 = (GameObject)Instantiate (this.prefabStyle2, this.transform.position, rotationStyle2, this.transform);
+			GameObject areaObject1 = Instantiate (this.prefabStyle1, this.transform.position, rotationStyle1, this.transform);
+			GameObject areaObject2 = Instantiate (this.prefabStyle2, this.transform.position, rotationStyle2, this.transform);
 
 			areaObject1.SetActive (true);
 			areaObject2.SetActive (true);
@@ -89,7 +89,7 @@ public class CreateBoard : MonoBehaviour {
 			AllArea [2 * i + 1] = area2;
 		}
 
-		GameObject bullsEye = (GameObject)Instantiate (this.prefabBull, this.transform.position, this.transform.rotation, this.transform);
+		GameObject bullsEye = Instantiate (this.prefabBull, this.transform.position, this.transform.rotation, this.transform);
 
 		bullsEye.SetActive (true);
 
@@ -161,8 +161,8 @@ public class CreateBoard : MonoBehaviour {
 			Quaternion rotationStyle1 = Quaternion.Euler(new Vector3(0,0, 36*i));
 			Quaternion rotationStyle2 = Quaternion.Euler(new Vector3(0,0, 18+36*i));
 
-			GameObject areaObject1 = (GameObject)Instantiate(this.prefabStyle1, this.transform.position, rotationStyle1, this.transform);
-			GameObject areaObject2 = (GameObject)Instantiate(this.prefabStyle2, this.transform.position, rotationStyle2, this.transform);
+			GameObject areaObject1 = Instantiate (this.prefabStyle1, this.transform.position, rotationStyle1, this.transform);
+			GameObject areaObject2 = Instantiate (this.prefabStyle2, this.transform.position, rotationStyle2, this.transform);
 
 			areaObject1.SetActive(true);
 			areaObject2.SetActive(true);
@@ -180,7 +180,7 @@ public class CreateBoard : MonoBehaviour {
 			AllArea[2 * i + 1] = area2;
 		}
 
-		GameObject bullsEye = (GameObject)Instantiate(this.prefabBull, this.transform.position, this.transform.rotation, this.transform);
+		GameObject bullsEye = Instantiate (this.prefabBull, this.transform.position, this.transform.rotation, this.transform);
 
 		bullsEye.SetActive(true);
 

@@ -15,7 +15,7 @@ public class FriendListUIScript : BasePopupScript<bool>, ITableViewDataSource
 
 	public static FriendListUIScript CreateInstance (Transform parent)
 	{		
-		GameObject obj = Instantiate (Resources.Load<GameObject> ("Prefabs/FriendListPopupUI")) as GameObject;
+		GameObject obj = Instantiate (Resources.Load<GameObject> ("Prefabs/FriendListPopupUI"));
 		obj.transform.SetParent (parent, false);
 		return obj.GetComponent<FriendListUIScript> ();
 	}
@@ -62,7 +62,7 @@ public class FriendListUIScript : BasePopupScript<bool>, ITableViewDataSource
 		if (cell == null) {
 			// The click handler is attached only when a cell is first created, so reused cells do
 			// not pile up duplicate handlers.
-			cell = GameObject.Instantiate (friendListCellPrefab) as FriendListCell;
+			cell = GameObject.Instantiate (friendListCellPrefab);
 			cell.listener += HandleFriendListCellOnClickListener;
 		}
 		// Assigning the friend refreshes every field of a reused cell.

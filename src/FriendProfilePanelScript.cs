@@ -16,7 +16,7 @@ public class FriendProfilePanelScript : BasePopupScript<bool>
 
 	public static FriendProfilePanelScript CreateInstance (Transform parent)
 	{
-		GameObject obj = Instantiate (Resources.Load<GameObject> ("Prefabs/FriendProfileUIPanel")) as GameObject;
+		GameObject obj = Instantiate (Resources.Load<GameObject> ("Prefabs/FriendProfileUIPanel"));
 		obj.transform.SetParent (parent, false);
 		return obj.GetComponent<FriendProfilePanelScript> ();
 	}

@@ -25,7 +25,7 @@ public class FullScreenLoadingUIScript : BasePopupScript<UnityEngine.Object>
 
 	public static FullScreenLoadingUIScript CreateInstance (Transform parent)
 	{
-		GameObject obj = Instantiate (Resources.Load<GameObject> ("Prefabs/FullScreenLoadingUI")) as GameObject;
+		GameObject obj = Instantiate (Resources.Load<GameObject> ("Prefabs/FullScreenLoadingUI"));
 		obj.transform.SetParent (parent, false);
 		FullScreenLoadingUIScript script = obj.GetComponent<FullScreenLoadingUIScript> ();
 		return script;

@@ -13,7 +13,7 @@ public class GamePanelPopupUIScript : BasePopupScript<bool>
 
     public static GamePanelPopupUIScript CreateInstance(Transform parent, Action<bool> completion)
     {
-        GameObject itemPrefab = Instantiate(Resources.Load<GameObject>("Prefabs/GamePanelPopupUI")) as GameObject;
+        GameObject itemPrefab = Instantiate(Resources.Load<GameObject>("Prefabs/GamePanelPopupUI"));
         itemPrefab.transform.SetParent(parent, false);
         GamePanelPopupUIScript script = itemPrefab.GetComponent<GamePanelPopupUIScript>();
         // The completion may be null; OnAnimationCompleted checks for that before calling it.

@@ -11,7 +11,7 @@ public class GameResultUIScript : BasePopupScript<bool>
 
     public static GameResultUIScript CreateInstance(Transform parent, Action<bool> dissmissCompletion = null)
     {
-        GameObject itemPrefab = Instantiate(Resources.Load<GameObject>("Prefabs/GameResultUI")) as GameObject;
+        GameObject itemPrefab = Instantiate(Resources.Load<GameObject>("Prefabs/GameResultUI"));
         itemPrefab.transform.SetParent(parent, false);
         GameResultUIScript script = itemPrefab.GetComponent<GameResultUIScript>();
         script._callback = dissmissCompletion;

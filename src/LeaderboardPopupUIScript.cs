@@ -51,7 +51,7 @@ public class LeaderboardPopupUIScript : BasePopupScript<bool>, ITableViewDataSou
 		LeaderboardCell cell = tableView.GetReusableCell(leaderboardCellPrefab.reuseIdentifier) as LeaderboardCell;
 		if (cell == null)
 		{
-			cell = Instantiate(leaderboardCellPrefab) as LeaderboardCell;
+			cell = Instantiate(leaderboardCellPrefab);
 		}
 
 		if (row % 2 == 1) {

@@ -229,7 +229,7 @@ public class ProfileUIScript : BasePopupScript<object>, ITableViewDataSource
         FriendListCell friendCell = tableView.GetReusableCell(friendListCellPrefab.reuseIdentifier) as FriendListCell;
         if (friendCell == null)
         {
-            friendCell = GameObject.Instantiate(friendListCellPrefab) as FriendListCell;
+            friendCell = GameObject.Instantiate(friendListCellPrefab);
             friendCell.gameObject.SetActive(true);
         }
         friendCell.friend = friendList[row];

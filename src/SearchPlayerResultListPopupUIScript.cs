@@ -62,7 +62,7 @@ public class SearchPlayerResultListPopupUIScript : BasePopupScript<bool>, ITable
         // it twice.
         if (cell == null)
         {
-            cell = GameObject.Instantiate(friendListCellPrefab) as FriendListCell;
+            cell = GameObject.Instantiate(friendListCellPrefab);
             cell.listener += HandleFriendListCellOnClickListener;
         }
 

@@ -18,7 +18,7 @@ public class VSGameResultDrawUIScript : BasePopupScript<bool>
 
     public static VSGameResultDrawUIScript CreateInstance (Transform parent)
     {
-        GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/VSGameResultDrawUI")) as GameObject;
+        GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/VSGameResultDrawUI"));
         go.transform.SetParent(parent, false);
         go.SetActive(false);
         return go.GetComponent<VSGameResultDrawUIScript>();

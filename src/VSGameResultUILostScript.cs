@@ -19,7 +19,7 @@ public class VSGameResultUILostScript : BasePopupScript<bool>
 
     public static VSGameResultUILostScript CreateInstance(Transform parent)
     {
-        GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/VSGameResultLostUI")) as GameObject;
+        GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/VSGameResultLostUI"));
         go.transform.SetParent(parent, false);
         go.SetActive(false);
         return go.GetComponent<VSGameResultUILostScript>();

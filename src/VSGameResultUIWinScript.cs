@@ -21,7 +21,7 @@ public class VSGameResultUIWinScript : BasePopupScript<bool>
 
     public static VSGameResultUIWinScript CreateInstance(Transform parent)
     {
-        GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/VSGameResultWinUI")) as GameObject;
+        GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/VSGameResultWinUI"));
         go.transform.SetParent(parent, false);
         go.SetActive(false);
         return go.GetComponent<VSGameResultUIWinScript>();

@@ -471,7 +471,7 @@ public class VSGameSceneScript : MonoBehaviour {
 	}
 
 	private IEnumerator CountDown(int countDown) {
-		yield return new WaitForSeconds((float) countDown); 
+		yield return new WaitForSeconds(countDown); 
 		// Whose turn it is gets read when time runs out. Only that player reports times-up.
 		if (_myPlayerId.Equals (gameDataCarrier.challenge.nextPlayer)) {
 			GameSparkApiManager.Instance.SendActionRoundTimesUp (gameDataCarrier.challenge.challengeId);
