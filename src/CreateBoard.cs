@@ -94,7 +94,7 @@ public class CreateBoard : MonoBehaviour {
 		bullsEye.SetActive (true);
 
 		BoardArea bullArea = bullsEye.GetComponent<BoardArea> ();
-		bullArea.Mark = 50;
+		bullArea.Mark = GameConstants.MARKS_BULL;
 		bullArea.Pieces [0].FieldData.type = "BULL";
 
 		foreach (BoardPiece col in bullArea.Pieces) {
@@ -185,7 +185,7 @@ public class CreateBoard : MonoBehaviour {
 		bullsEye.SetActive(true);
 
 		BoardArea bullArea = bullsEye.GetComponent<BoardArea>();
-		bullArea.Mark = 50;
+		bullArea.Mark = GameConstants.MARKS_BULL;
 		bullArea.Pieces[0].FieldData.type = "BULL";
 
 		foreach (BoardPiece col in bullArea.Pieces) {col.OnTouchToggled += HandleToggleSpriteListenerOnTouchToggled;}

@@ -39,7 +39,7 @@ public class EditProfileUIScript : BasePopupScript<bool> {
 		txtNamePlaceholder.text = LocalizationManager.instance.GetLocalizedValue ("DISPLAY_NAME_INPUT_PLACEHOLDER");
 		txtBtnConnectFB.text = LocalizationManager.instance.GetLocalizedValue ("CONNECT_TO_FACEBOOK");
 		txtConfirm.text = LocalizationManager.instance.GetLocalizedValue ("CONFIRM");
-		imgProfile.SetImageWithUploadId(tempProfile.DISPLAY_AVATAR_UPLOAD_ID, "Images/icon_guest");
+		imgProfile.SetImageWithUploadId(tempProfile.DISPLAY_AVATAR_UPLOAD_ID, GameConstants.AVATAR_DEFAULT_LOCAL_PATH);
 		ifName.text = tempProfile.DISPLAY_NAME;
 
 		// A missing or empty cover path yields no sprite, so the image is made clear instead of
@@ -120,7 +120,7 @@ public class EditProfileUIScript : BasePopupScript<bool> {
 	/// </summary>
 	private void UpdateImageProfile(string base64String) {
 		string playerId = tempProfile.playerId;
-		string shortCode = string.Format ("display_avatar_{0}" , playerId);
+		string shortCode = string.Format (GameConstants.FORMAT_FILE_NAME_DISPLAY_AVATAR , playerId);
 		SimpleLoadingUIScript simpleLoading1 = SimpleLoadingUIScript.CreateInstance (transform.parent);
 		simpleLoading1.Show ();
 		Singleton<GameSparkApiManager>.Instance.UploadImage (base64String, shortCode,
@@ -154,7 +154,7 @@ public class EditProfileUIScript : BasePopupScript<bool> {
 	void UpdateImageProfileWithData (byte[] bytes)
 	{
 		string playerId = tempProfile.playerId;
-		string shortCode = string.Format ("display_avatar_{0}" , playerId);
+		string shortCode = string.Format (GameConstants.FORMAT_FILE_NAME_DISPLAY_AVATAR , playerId);
 		SimpleLoadingUIScript simpleLoading1 = SimpleLoadingUIScript.CreateInstance (transform.parent);
 		simpleLoading1.Show ();
 		Singleton<GameSparkApiManager>.Instance.UploadImage (bytes, shortCode,
@@ -202,7 +202,7 @@ public class EditProfileUIScript : BasePopupScript<bool> {
 	void HandleOnMyUserUpdatedDelegate ()
 	{
 		tempProfile = Singleton<MyUserSingleton> .Instance.Info;
-		imgProfile.SetImageWithUploadId(tempProfile.DISPLAY_AVATAR_UPLOAD_ID, "Images/icon_guest");
+		imgProfile.SetImageWithUploadId(tempProfile.DISPLAY_AVATAR_UPLOAD_ID, GameConstants.AVATAR_DEFAULT_LOCAL_PATH);
 		ifName.text = tempProfile.DISPLAY_NAME;
 
 		Sprite sprCover = Resources.Load<Sprite>(tempProfile.DISPLAY_COVER);

@@ -257,17 +257,17 @@ public class GameManager : Singleton<GameManager>
             f1 = gameSet.gameHistory[round].fieldData[0].type;
             if (f1.Equals("DOUBLE"))
             {
-                gameBoun.value += 500;
+                gameBoun.value += GameConstants.BONUS_DOUBLE_OUT;
                 gameBoun.bounsBitmask += GameBonus_DOUBLE_OUT;
             }
             else if (f1.Equals("TRIPLE"))
             {
-                gameBoun.value += 1500;
+                gameBoun.value += GameConstants.BONUS_TRIBLE_OUT;
                 gameBoun.bounsBitmask += GameBonus_TRIBLE_OUT;
             }
             else if (f1.Equals("BULL"))
             {
-                gameBoun.value += 1500;
+                gameBoun.value += GameConstants.BONUS_MASTER_OUT;
                 gameBoun.bounsBitmask += GameBonus_MASTER_OUT;
             }
         }
@@ -276,17 +276,17 @@ public class GameManager : Singleton<GameManager>
             f2 = gameSet.gameHistory[round].fieldData[1].type;
             if (f2.Equals("DOUBLE"))
             {
-                gameBoun.value += 500;
+                gameBoun.value += GameConstants.BONUS_DOUBLE_OUT;
                 gameBoun.bounsBitmask += GameBonus_DOUBLE_OUT;
             }
             else if (f2.Equals("TRIPLE"))
             {
-                gameBoun.value += 1500;
+                gameBoun.value += GameConstants.BONUS_TRIBLE_OUT;
                 gameBoun.bounsBitmask += GameBonus_TRIBLE_OUT;
             }
             else if (f2.Equals("BULL"))
             {
-                gameBoun.value += 1500;
+                gameBoun.value += GameConstants.BONUS_MASTER_OUT;
                 gameBoun.bounsBitmask += GameBonus_MASTER_OUT;
             }
         }
@@ -301,31 +301,31 @@ public class GameManager : Singleton<GameManager>
             // before the flushes and before the plain finish bonus.
             if ((f1.Equals("S1") || f1.Equals("S2")) && (f2.Equals("DOUBLE") && f3.Equals("TRIPLE")))
             {
-                gameBoun.value += 4500;
+                gameBoun.value += GameConstants.BONUS_STRIGHT;
                 gameBoun.bounsBitmask += GameBonus_STRIGHT;
                 Debug.Log("BonusAtRound - effectLength = " + effectLength + " 002");
             }
             else if ((f3.Equals("S1") || f3.Equals("S2")) && (f2.Equals("DOUBLE") && f1.Equals("TRIPLE")))
             {
-                gameBoun.value += 4500;
+                gameBoun.value += GameConstants.BONUS_STRIGHT;
                 gameBoun.bounsBitmask += GameBonus_STRIGHT;
                 Debug.Log("BonusAtRound - effectLength = " + effectLength + " 003");
             }
             else if ((f1.Equals("S1") || f1.Equals("S2")) && (f2.Equals("S1") || f2.Equals("S2")) && (f3.Equals("S1") || f3.Equals("S2")))
             {
-                gameBoun.value += 1000;
+                gameBoun.value += GameConstants.BONUS_SINGLE_FLUSH;
                 gameBoun.bounsBitmask += GameBonus_SINGLE_FLUSH;
                 Debug.Log("BonusAtRound - effectLength = " + effectLength + " 004");
             }
             else if ((f1.Equals("DOUBLE") && f2.Equals("DOUBLE") && f3.Equals("DOUBLE")))
             {
-                gameBoun.value += 3000;
+                gameBoun.value += GameConstants.BONUS_DOUBLE_FLUSH;
                 gameBoun.bounsBitmask += GameBonus_DOUBLE_FLUSH;
                 Debug.Log("BonusAtRound - effectLength = " + effectLength + " 005");
             }
             else if ((f1.Equals("TRIPLE") && f2.Equals("TRIPLE") && f3.Equals("TRIPLE")))
             {
-                gameBoun.value += 10000;
+                gameBoun.value += GameConstants.BONUS_TRIBLE_FLUSH;
                 gameBoun.bounsBitmask += GameBonus_TRIBLE_FLUSH;
                 Debug.Log("BonusAtRound - effectLength = " + effectLength + " 006");
             }
@@ -335,19 +335,19 @@ public class GameManager : Singleton<GameManager>
                 // a short round.
                 if (f3 == "DOUBLE")
                 {
-                    gameBoun.value += 500;
+                    gameBoun.value += GameConstants.BONUS_DOUBLE_OUT;
                     gameBoun.bounsBitmask += GameBonus_DOUBLE_OUT;
                     Debug.Log("BonusAtRound - effectLength = " + effectLength + " 007");
                 }
                 else if (f3 == "TRIPLE")
                 {
-                    gameBoun.value += 1500;
+                    gameBoun.value += GameConstants.BONUS_TRIBLE_OUT;
                     gameBoun.bounsBitmask += GameBonus_TRIBLE_OUT;
                     Debug.Log("BonusAtRound - effectLength = " + effectLength + " 008");
                 }
                 else if (f3 == "BULL")
                 {
-                    gameBoun.value += 1500;
+                    gameBoun.value += GameConstants.BONUS_MASTER_OUT;
                     gameBoun.bounsBitmask += GameBonus_MASTER_OUT;
                     Debug.Log("BonusAtRound - effectLength = " + effectLength + " 009");
                 }

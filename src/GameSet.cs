@@ -34,7 +34,7 @@ public class GameSet
 			list.Add (new BoardField (DOUBLE_ID, order [i], BoardField.FIELD_TYPE_DOUBLE));
 		}
 		// The bull's mark is 50, and as a non-multiplied type its value is also 50.
-		list.Add (new BoardField ("BULL", 50, BoardField.FIELD_TYPE_BULL));
+		list.Add (new BoardField ("BULL", GameConstants.MARKS_BULL, BoardField.FIELD_TYPE_BULL));
 
 		for (int roundId = 0; roundId < 9 * 3; roundId++) {
 			GameRound round = new GameRound ();

@@ -24,13 +24,13 @@ public class LeaderboardCell : TableViewCell {
 			lbName.text = _ratingInfo.DISPLAY_NAME;
 			lbPoint.text = "" + _ratingInfo.VALUE;
 
-			imgAvatar.SetImageWithUploadId(_ratingInfo.DISPLAY_AVATAR_UPLOAD_ID, "Images/icon_guest");
+			imgAvatar.SetImageWithUploadId(_ratingInfo.DISPLAY_AVATAR_UPLOAD_ID, GameConstants.AVATAR_DEFAULT_LOCAL_PATH);
 		}
 	}
 
 	void OnEnable() {
 		if (_ratingInfo != null) {
-			imgAvatar.SetImageWithUploadId(_ratingInfo.DISPLAY_AVATAR_UPLOAD_ID, "Images/icon_guest");
+			imgAvatar.SetImageWithUploadId(_ratingInfo.DISPLAY_AVATAR_UPLOAD_ID, GameConstants.AVATAR_DEFAULT_LOCAL_PATH);
 		}
 	}
 

@@ -46,7 +46,7 @@ public class MatchingUIScript : BasePopupScript<bool>
         _hostInfo = info;
         leftPlayerName.text = _hostInfo.DISPLAY_NAME;
         // icon_guest is the fallback for a player with no uploaded avatar.
-        leftPlayerAvatar.SetImageWithUploadId(_hostInfo.DISPLAY_AVATAR_UPLOAD_ID, "Images/icon_guest");
+        leftPlayerAvatar.SetImageWithUploadId(_hostInfo.DISPLAY_AVATAR_UPLOAD_ID, GameConstants.AVATAR_DEFAULT_LOCAL_PATH);
     }
 
     public void SetHostStat(GameSparkPlayerStat stat) {
@@ -60,7 +60,7 @@ public class MatchingUIScript : BasePopupScript<bool>
     public void SetPeer(GameSparkPlayerRatingInfo info) {
         _peerInfo = info;
         rightPlayerName.text = _peerInfo.DISPLAY_NAME;
-        rightPlayerAvatar.SetImageWithUploadId(_peerInfo.DISPLAY_AVATAR_UPLOAD_ID, "Images/icon_guest");
+        rightPlayerAvatar.SetImageWithUploadId(_peerInfo.DISPLAY_AVATAR_UPLOAD_ID, GameConstants.AVATAR_DEFAULT_LOCAL_PATH);
     }
 
     public void SetPeerStat(GameSparkPlayerStat stat)
@@ -78,8 +78,8 @@ public class MatchingUIScript : BasePopupScript<bool>
     /// </summary>
     void OnEnable() {
         //load image maybe it's been change.
-        leftPlayerAvatar.SetImageWithUploadId(_hostInfo.DISPLAY_AVATAR_UPLOAD_ID, "Images/icon_guest");
-        rightPlayerAvatar.SetImageWithUploadId(_peerInfo.DISPLAY_AVATAR_UPLOAD_ID, "Images/icon_guest");
+        leftPlayerAvatar.SetImageWithUploadId(_hostInfo.DISPLAY_AVATAR_UPLOAD_ID, GameConstants.AVATAR_DEFAULT_LOCAL_PATH);
+        rightPlayerAvatar.SetImageWithUploadId(_peerInfo.DISPLAY_AVATAR_UPLOAD_ID, GameConstants.AVATAR_DEFAULT_LOCAL_PATH);
 
         SoundManager.Instance.PlaySoundWithGameSoundID(GameSoundID.SE_VSGameFieldClick);
     }

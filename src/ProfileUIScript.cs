@@ -256,7 +256,7 @@ public class ProfileUIScript : BasePopupScript<object>, ITableViewDataSource
         myRank.text = "#" + ratingInfo.rank;
 
         //Set Avartar & Cover
-        myAvatar.SetImageWithUploadId(ratingInfo.DISPLAY_AVATAR_UPLOAD_ID, "Images/icon_guest");
+        myAvatar.SetImageWithUploadId(ratingInfo.DISPLAY_AVATAR_UPLOAD_ID, GameConstants.AVATAR_DEFAULT_LOCAL_PATH);
 
         // DISPLAY_COVER is a Resources path; if nothing loads, the default cover is used.
         Sprite coverSprite = Resources.Load<Sprite>(ratingInfo.DISPLAY_COVER);
@@ -267,7 +267,7 @@ public class ProfileUIScript : BasePopupScript<object>, ITableViewDataSource
         }
         else
         {
-            myCover.sprite = Resources.Load<Sprite>("Images/cover_01");
+            myCover.sprite = Resources.Load<Sprite>(GameConstants.COVER_DEFAULT_LOCAL_PATH);
             myCover.color = Color.white;
         }
     }

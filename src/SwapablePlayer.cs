@@ -54,7 +54,7 @@ public class SwapablePlayer : MonoBehaviour {
 
         txtName.text = playerInfo.DISPLAY_NAME;
 
-        imgAvatar.SetImageWithUploadId(playerInfo.DISPLAY_AVATAR_UPLOAD_ID, "Images/icon_guest");
+        imgAvatar.SetImageWithUploadId(playerInfo.DISPLAY_AVATAR_UPLOAD_ID, GameConstants.AVATAR_DEFAULT_LOCAL_PATH);
     }
 
     void OnGameTurnTaken(GameSparkChallenge chal)

@@ -49,7 +49,7 @@ public class VSGameResultUILostScript : BasePopupScript<bool>
     {
         if (Player != null)
         {
-            this.imgAvatar.SetImageWithUploadId(this.Player.DISPLAY_AVATAR_UPLOAD_ID, "Images/icon_guest");
+            this.imgAvatar.SetImageWithUploadId(this.Player.DISPLAY_AVATAR_UPLOAD_ID, GameConstants.AVATAR_DEFAULT_LOCAL_PATH);
             this.txtScore.SetStartValue(Player.PREVIOUS_VALUE);
             this.txtScore.TargetValue = Player.VALUE;
             // Example: previous 1200 and new 1180 give "-20"; no change gives "+0".

@@ -50,7 +50,7 @@ public class VSGameResultUIWinScript : BasePopupScript<bool>
         if (Player != null)
         {
             Debug.Log("previous = " + Player.PREVIOUS_VALUE + ", new = " + Player.VALUE);
-            this.imgAvatar.SetImageWithUploadId(this.Player.DISPLAY_AVATAR_UPLOAD_ID, "Images/icon_guest");
+            this.imgAvatar.SetImageWithUploadId(this.Player.DISPLAY_AVATAR_UPLOAD_ID, GameConstants.AVATAR_DEFAULT_LOCAL_PATH);
 
             this.txtScore.SetStartValue(Player.PREVIOUS_VALUE);
             this.txtScore.TargetValue = Player.VALUE;
