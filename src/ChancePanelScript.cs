@@ -14,7 +14,7 @@ public class ChancePanelScript : MonoBehaviour {
 	/// <summary>
 	/// One slot per dart; ConsumeChance writes here at the same index as the toggle it updates.
 	/// </summary>
-	private int[] scores = new int[3];
+	private int[] scores = new int[GameConstants.CHANCE_PER_ROUND];
 
 	// Use this for initialization
 	void Start () {
@@ -41,7 +41,7 @@ public class ChancePanelScript : MonoBehaviour {
 	/// Resets every toggle to the dart icon and restarts counting at the first dart; count is
 	/// accepted but not read.
 	/// </summary>
-	public void SetupChance(int count=3) {
+	public void SetupChance(int count=GameConstants.CHANCE_PER_ROUND) {
 		
 		for(int i=0;i<dartToggles.Length;i++) {
 			dartToggles[i].SetScore (0);

@@ -121,7 +121,7 @@ public class GameManager : Singleton<GameManager>
 
         // Three darts per round; CheckChanceResult reports a failed round once chanceUsed reaches
         // this.
-        chanceCount = 3;
+        chanceCount = GameConstants.CHANCE_PER_ROUND;
     }
 
     #endregion
@@ -182,7 +182,7 @@ public class GameManager : Singleton<GameManager>
         currentRound = 0;
 
         chanceUsed = 0;
-        chanceCount = 3;
+        chanceCount = GameConstants.CHANCE_PER_ROUND;
 
         currentRoundSum = 0;
     }
@@ -223,7 +223,7 @@ public class GameManager : Singleton<GameManager>
         chanceUsed = 0;
         currentRoundSum = 0;
 
-        chanceCount = 3;
+        chanceCount = GameConstants.CHANCE_PER_ROUND;
     }
 
     /// <summary>

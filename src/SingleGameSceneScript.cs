@@ -148,7 +148,7 @@ public class SingleGameSceneScript : MonoBehaviour
         txtTarget.text = Singleton<GameManager>.Instance.GetRoundTargetScore(_currentRound).ToString();
 
         // Every round starts with 3 chances and a reset usage counter.
-        chancePanel.SetupChance(3);
+        chancePanel.SetupChance(GameConstants.CHANCE_PER_ROUND);
 
         _chanceUsedInRound = 0;
     }
