@@ -78,15 +78,15 @@ public class ChancePanelScript : MonoBehaviour {
 			return;
 		
 		GameSparkScriptDataEffect challenge_effect = chal.scriptData.effect;
-		if ("ACTION_KEY_SelectField".Equals (challenge_effect.action) ||
-			"ACTION_KEY_UnselectField".Equals (challenge_effect.action) || "ACTION_KEY_FishGained".Equals (challenge_effect.action))
+		if (GameSparkApiManager.ACTION_KEY_SelectField.Equals (challenge_effect.action) ||
+			GameSparkApiManager.ACTION_KEY_UnSelectField.Equals (challenge_effect.action) || GameSparkApiManager.ACTION_KEY_FishGained.Equals (challenge_effect.action))
 			return;
 
 		// After a turn ends, currentRound already points at the next round, so the step back shows
 		// the round just finished, e.g. currentRound 2 reads record 1.
 		int roundIndex = (int)chal.scriptData.currentRound;
-		if ("ACTION_KEY_TurnDone".Equals (challenge_effect.action) || "ACTION_KEY_TurnFailed".Equals (challenge_effect.action) ||
-			"ACTION_KEY_EndTurnManually".Equals (challenge_effect.action)) {
+		if (GameSparkApiManager.ACTION_KEY_TurnDone.Equals (challenge_effect.action) || GameSparkApiManager.ACTION_KEY_TurnFailed.Equals (challenge_effect.action) ||
+			GameSparkApiManager.ACTION_KEY_EndTurnManually.Equals (challenge_effect.action)) {
 			roundIndex--;
 		}
 

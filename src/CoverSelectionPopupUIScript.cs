@@ -57,7 +57,7 @@ public class CoverSelectionPopupUIScript : BasePopupScript<bool> , Prinovio.ITab
 		SimpleLoadingUIScript loadingUI = SimpleLoadingUIScript.CreateInstance (transform.parent);
 		loadingUI.Show ();
 		Dictionary<string,object> updateInfo = new Dictionary<string,object>();
-		updateInfo.Add ("DISPLAY_COVER", data [_selectedIndex].COVER_URL);
+		updateInfo.Add (GameSparkApiManager.kGAMESPARK_DISPLAY_COVER, data [_selectedIndex].COVER_URL);
 		Singleton<GameSparkApiManager>.Instance.UpdatePlayerRatingInfo(updateInfo,
 			(GameSparkPlayerRatingInfo obj) => {
 				loadingUI.Dismiss ();

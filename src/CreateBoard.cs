@@ -95,7 +95,7 @@ public class CreateBoard : MonoBehaviour {
 
 		BoardArea bullArea = bullsEye.GetComponent<BoardArea> ();
 		bullArea.Mark = GameConstants.MARKS_BULL;
-		bullArea.Pieces [0].FieldData.type = "BULL";
+		bullArea.Pieces [0].FieldData.type = BoardField.FIELD_TYPE_BULL;
 
 		foreach (BoardPiece col in bullArea.Pieces) {
 			col.OnTouchToggled += VSGameHandleToggleSpriteListenerOnTouchToggled;
@@ -186,7 +186,7 @@ public class CreateBoard : MonoBehaviour {
 
 		BoardArea bullArea = bullsEye.GetComponent<BoardArea>();
 		bullArea.Mark = GameConstants.MARKS_BULL;
-		bullArea.Pieces[0].FieldData.type = "BULL";
+		bullArea.Pieces[0].FieldData.type = BoardField.FIELD_TYPE_BULL;
 
 		foreach (BoardPiece col in bullArea.Pieces) {col.OnTouchToggled += HandleToggleSpriteListenerOnTouchToggled;}
 

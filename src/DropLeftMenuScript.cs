@@ -17,7 +17,7 @@ public class DropLeftMenuScript : MonoBehaviour {
 		// The receiver resolves the body as an icon name, so these strings have to match sprite
 		// names.
 		msg.body = "icon_good";
-		msg.type = "EMOJI";
+		msg.type = GameSparkMessageData.MESSAGE_TYPE_EMOJI;
 
 		if (Listener != null)
 			Listener (msg);
@@ -26,7 +26,7 @@ public class DropLeftMenuScript : MonoBehaviour {
 	public void OnEmojiConfuse() {
 		GameSparkMessageData msg = new GameSparkMessageData ();
 		msg.body = "icon_confuse";
-		msg.type = "EMOJI";
+		msg.type = GameSparkMessageData.MESSAGE_TYPE_EMOJI;
 
 
 		if (Listener != null)
@@ -36,7 +36,7 @@ public class DropLeftMenuScript : MonoBehaviour {
 	public void OnEmojiLOL() {
 		GameSparkMessageData msg = new GameSparkMessageData ();
 		msg.body = "icon_lol";
-		msg.type = "EMOJI";
+		msg.type = GameSparkMessageData.MESSAGE_TYPE_EMOJI;
 
 
 		if (Listener != null)
@@ -46,7 +46,7 @@ public class DropLeftMenuScript : MonoBehaviour {
 	public void OnEmojiSmile() {
 		GameSparkMessageData msg = new GameSparkMessageData ();
 		msg.body = "icon_smile";
-		msg.type = "EMOJI";
+		msg.type = GameSparkMessageData.MESSAGE_TYPE_EMOJI;
 
 
 		if (Listener != null)
@@ -56,7 +56,7 @@ public class DropLeftMenuScript : MonoBehaviour {
 	public void OnEmojiCry() {
 		GameSparkMessageData msg = new GameSparkMessageData ();
 		msg.body = "icon_cry";
-		msg.type = "EMOJI";
+		msg.type = GameSparkMessageData.MESSAGE_TYPE_EMOJI;
 
 
 		if (Listener != null)

@@ -83,7 +83,7 @@ public class EditProfileUIScript : BasePopupScript<bool> {
 		SimpleLoadingUIScript simpleLoading = SimpleLoadingUIScript.CreateInstance (transform.parent);
 		simpleLoading.Show ();
 		Dictionary<string,object> updateInfo = new Dictionary<string,object>();
-		updateInfo.Add ("DISPLAY_NAME", ifName.text);
+		updateInfo.Add (GameSparkApiManager.kGAMESPARK_DISPLAY_NAME, ifName.text);
 		Singleton<GameSparkApiManager>.Instance.UpdatePlayerRatingInfo(updateInfo,
 			(GameSparkPlayerRatingInfo obj) => {
 				simpleLoading.Dismiss ();
@@ -133,7 +133,7 @@ public class EditProfileUIScript : BasePopupScript<bool> {
 					SimpleLoadingUIScript simpleLoading2 = SimpleLoadingUIScript.CreateInstance (transform.parent);
 					simpleLoading2.Show ();
 					Dictionary<string,object> updateInfo = new Dictionary<string,object>();
-					updateInfo.Add ("DISPLAY_AVATAR", obj.url);
+					updateInfo.Add (GameSparkApiManager.kGAMESPARK_DISPLAY_AVATAR, obj.url);
 					updateInfo.Add ("DISPLAY_AVATAR_UPLOAD_ID", obj.uploadId);
 					Singleton<GameSparkApiManager>.Instance.UpdatePlayerRatingInfo(updateInfo,
 					 (GameSparkPlayerRatingInfo updatedInfo) => {
@@ -169,7 +169,7 @@ public class EditProfileUIScript : BasePopupScript<bool> {
 					SimpleLoadingUIScript simpleLoading2 = SimpleLoadingUIScript.CreateInstance (transform.parent);
 					simpleLoading2.Show ();
 					Dictionary<string,object> updateInfo = new Dictionary<string,object>();
-					updateInfo.Add ("DISPLAY_AVATAR", obj.url);
+					updateInfo.Add (GameSparkApiManager.kGAMESPARK_DISPLAY_AVATAR, obj.url);
 					updateInfo.Add ("DISPLAY_AVATAR_UPLOAD_ID", obj.uploadId);
 					Singleton<GameSparkApiManager>.Instance.UpdatePlayerRatingInfo(updateInfo,
 						(GameSparkPlayerRatingInfo updatedInfo) => {

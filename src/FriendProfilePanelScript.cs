@@ -47,12 +47,12 @@ public class FriendProfilePanelScript : BasePopupScript<bool>
 
 				btnFunctionUp.onClick.RemoveAllListeners ();
 				btnFunctionDown.onClick.RemoveAllListeners ();
-				if (value.RELATIONSHIP.Equals ("NONE")) {
+				if (value.RELATIONSHIP.Equals (GameSparkPlayerRatingOnlineInfo.RELATIONSHIP_NONE)) {
 					btnFunctionUp.gameObject.SetActive (true);
 					btnFunctionDown.gameObject.SetActive (false);	
 					btnFunctionUp.onClick.AddListener (OnAdd);
 					btnFunctionUp.GetComponentInChildren<Text> ().text = "Add";
-				} else if (value.RELATIONSHIP.Equals ("FRIEND")) {
+				} else if (value.RELATIONSHIP.Equals (GameSparkPlayerRatingOnlineInfo.RELATIONSHIP_FRIEND)) {
 					btnFunctionUp.gameObject.SetActive (true);
 					btnFunctionUp.GetComponentInChildren<Text> ().text = "Friend";
 					btnFunctionDown.gameObject.SetActive (true);

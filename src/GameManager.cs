@@ -255,17 +255,17 @@ public class GameManager : Singleton<GameManager>
         if (effectLength == 1)
         {
             f1 = gameSet.gameHistory[round].fieldData[0].type;
-            if (f1.Equals("DOUBLE"))
+            if (f1.Equals(BoardField.FIELD_TYPE_DOUBLE))
             {
                 gameBoun.value += GameConstants.BONUS_DOUBLE_OUT;
                 gameBoun.bounsBitmask += GameBonus_DOUBLE_OUT;
             }
-            else if (f1.Equals("TRIPLE"))
+            else if (f1.Equals(BoardField.FIELD_TYPE_TRIPLE))
             {
                 gameBoun.value += GameConstants.BONUS_TRIBLE_OUT;
                 gameBoun.bounsBitmask += GameBonus_TRIBLE_OUT;
             }
-            else if (f1.Equals("BULL"))
+            else if (f1.Equals(BoardField.FIELD_TYPE_BULL))
             {
                 gameBoun.value += GameConstants.BONUS_MASTER_OUT;
                 gameBoun.bounsBitmask += GameBonus_MASTER_OUT;
@@ -274,17 +274,17 @@ public class GameManager : Singleton<GameManager>
         else if (effectLength == 2)
         {
             f2 = gameSet.gameHistory[round].fieldData[1].type;
-            if (f2.Equals("DOUBLE"))
+            if (f2.Equals(BoardField.FIELD_TYPE_DOUBLE))
             {
                 gameBoun.value += GameConstants.BONUS_DOUBLE_OUT;
                 gameBoun.bounsBitmask += GameBonus_DOUBLE_OUT;
             }
-            else if (f2.Equals("TRIPLE"))
+            else if (f2.Equals(BoardField.FIELD_TYPE_TRIPLE))
             {
                 gameBoun.value += GameConstants.BONUS_TRIBLE_OUT;
                 gameBoun.bounsBitmask += GameBonus_TRIBLE_OUT;
             }
-            else if (f2.Equals("BULL"))
+            else if (f2.Equals(BoardField.FIELD_TYPE_BULL))
             {
                 gameBoun.value += GameConstants.BONUS_MASTER_OUT;
                 gameBoun.bounsBitmask += GameBonus_MASTER_OUT;
@@ -299,31 +299,31 @@ public class GameManager : Singleton<GameManager>
 
             // Single, double, triple in either order is a straight worth 4500. It is checked
             // before the flushes and before the plain finish bonus.
-            if ((f1.Equals("S1") || f1.Equals("S2")) && (f2.Equals("DOUBLE") && f3.Equals("TRIPLE")))
+            if ((f1.Equals(BoardField.FIELD_TYPE_S1) || f1.Equals(BoardField.FIELD_TYPE_S2)) && (f2.Equals(BoardField.FIELD_TYPE_DOUBLE) && f3.Equals(BoardField.FIELD_TYPE_TRIPLE)))
             {
                 gameBoun.value += GameConstants.BONUS_STRIGHT;
                 gameBoun.bounsBitmask += GameBonus_STRIGHT;
                 Debug.Log("BonusAtRound - effectLength = " + effectLength + " 002");
             }
-            else if ((f3.Equals("S1") || f3.Equals("S2")) && (f2.Equals("DOUBLE") && f1.Equals("TRIPLE")))
+            else if ((f3.Equals(BoardField.FIELD_TYPE_S1) || f3.Equals(BoardField.FIELD_TYPE_S2)) && (f2.Equals(BoardField.FIELD_TYPE_DOUBLE) && f1.Equals(BoardField.FIELD_TYPE_TRIPLE)))
             {
                 gameBoun.value += GameConstants.BONUS_STRIGHT;
                 gameBoun.bounsBitmask += GameBonus_STRIGHT;
                 Debug.Log("BonusAtRound - effectLength = " + effectLength + " 003");
             }
-            else if ((f1.Equals("S1") || f1.Equals("S2")) && (f2.Equals("S1") || f2.Equals("S2")) && (f3.Equals("S1") || f3.Equals("S2")))
+            else if ((f1.Equals(BoardField.FIELD_TYPE_S1) || f1.Equals(BoardField.FIELD_TYPE_S2)) && (f2.Equals(BoardField.FIELD_TYPE_S1) || f2.Equals(BoardField.FIELD_TYPE_S2)) && (f3.Equals(BoardField.FIELD_TYPE_S1) || f3.Equals(BoardField.FIELD_TYPE_S2)))
             {
                 gameBoun.value += GameConstants.BONUS_SINGLE_FLUSH;
                 gameBoun.bounsBitmask += GameBonus_SINGLE_FLUSH;
                 Debug.Log("BonusAtRound - effectLength = " + effectLength + " 004");
             }
-            else if ((f1.Equals("DOUBLE") && f2.Equals("DOUBLE") && f3.Equals("DOUBLE")))
+            else if ((f1.Equals(BoardField.FIELD_TYPE_DOUBLE) && f2.Equals(BoardField.FIELD_TYPE_DOUBLE) && f3.Equals(BoardField.FIELD_TYPE_DOUBLE)))
             {
                 gameBoun.value += GameConstants.BONUS_DOUBLE_FLUSH;
                 gameBoun.bounsBitmask += GameBonus_DOUBLE_FLUSH;
                 Debug.Log("BonusAtRound - effectLength = " + effectLength + " 005");
             }
-            else if ((f1.Equals("TRIPLE") && f2.Equals("TRIPLE") && f3.Equals("TRIPLE")))
+            else if ((f1.Equals(BoardField.FIELD_TYPE_TRIPLE) && f2.Equals(BoardField.FIELD_TYPE_TRIPLE) && f3.Equals(BoardField.FIELD_TYPE_TRIPLE)))
             {
                 gameBoun.value += GameConstants.BONUS_TRIBLE_FLUSH;
                 gameBoun.bounsBitmask += GameBonus_TRIBLE_FLUSH;
@@ -333,19 +333,19 @@ public class GameManager : Singleton<GameManager>
             {
                 // When no combination matches, the last dart still earns the same finish bonus as
                 // a short round.
-                if (f3 == "DOUBLE")
+                if (f3 == BoardField.FIELD_TYPE_DOUBLE)
                 {
                     gameBoun.value += GameConstants.BONUS_DOUBLE_OUT;
                     gameBoun.bounsBitmask += GameBonus_DOUBLE_OUT;
                     Debug.Log("BonusAtRound - effectLength = " + effectLength + " 007");
                 }
-                else if (f3 == "TRIPLE")
+                else if (f3 == BoardField.FIELD_TYPE_TRIPLE)
                 {
                     gameBoun.value += GameConstants.BONUS_TRIBLE_OUT;
                     gameBoun.bounsBitmask += GameBonus_TRIBLE_OUT;
                     Debug.Log("BonusAtRound - effectLength = " + effectLength + " 008");
                 }
-                else if (f3 == "BULL")
+                else if (f3 == BoardField.FIELD_TYPE_BULL)
                 {
                     gameBoun.value += GameConstants.BONUS_MASTER_OUT;
                     gameBoun.bounsBitmask += GameBonus_MASTER_OUT;

@@ -114,7 +114,7 @@ public class MenuSceneScript : MonoBehaviour {
                     loadingUI.gameObject.SetActive(true);
 
                     Dictionary<string, object> ratingInfoData = new Dictionary<string, object>();
-                    ratingInfoData.Add("DISPLAY_NAME", userName);
+                    ratingInfoData.Add(GameSparkApiManager.kGAMESPARK_DISPLAY_NAME, userName);
                     Singleton<GameSparkApiManager>.Instance.UpdatePlayerRatingInfo(ratingInfoData, (GameSparkPlayerRatingInfo ratingInfo) => {
                         loadingUI.Dismiss();
 
@@ -267,16 +267,16 @@ public class MenuSceneScript : MonoBehaviour {
         script.PopupListener = (popupScript, triggerEvent, data) => {
             switch (triggerEvent)
             {
-                case "ProfileUIScriptEventOnStartGame":
+                case ProfileUIScript.ProfileUIScriptEventOnStartSingleGame:
                     OnStartSingleGame();
                     break;
-                case "ProfileUIScriptEventOnLeaderboard":
+                case ProfileUIScript.ProfileUIScriptEventOnLeaderboard:
                     ShowLeaderboard();
                     break;
-                case "ProfileUIScriptEventOnRankGame":
+                case ProfileUIScript.ProfileUIScriptEventOnRankGame:
                     StartFindRankGame();
                     break;
-                case "ProfileUIScriptEventOnEditProfile":
+                case ProfileUIScript.ProfileUIScriptEventOnEditProfile:
                     ShowEditProfile();
                     break;
             }
@@ -345,7 +345,7 @@ public class MenuSceneScript : MonoBehaviour {
             Debug.Log("StartFindRankGame - " + carrier.challenge.ToString());
             SetGameDataAndReadyToStart(carrier);
         } else {
-            Singleton<GameSparkApiManager>.Instance.FindMatch("RANK_MATCH");
+            Singleton<GameSparkApiManager>.Instance.FindMatch(GameSparkApiManager.SHORT_CODE_RANK_MATCH);
         }
 
     
@@ -459,7 +459,7 @@ public class MenuSceneScript : MonoBehaviour {
     /// </summary>
     void HandleOnFullScreenWaitForFiveSecondListener(FullScreenLoadingUIScript script)
     {
-        Singleton<GameSparkApiManager>.Instance.FindMatch("MATCH_AI");
+        Singleton<GameSparkApiManager>.Instance.FindMatch(GameSparkApiManager.SHORT_CODE_MATCH_AI);
     }
 
     IEnumerator LoadVSGame()

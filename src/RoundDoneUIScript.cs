@@ -83,33 +83,33 @@ public class RoundDoneUIScript : BasePopupScript<bool> {
             string bonusTitle = LocalizationManager.instance.GetLocalizedValue("BONUS");
             // Only STRAIGHT selects an extra animation; the other types only change the title. An
             // unrecognized type keeps the plain "BONUS" title but still adds its value.
-            if (bonus.bonusType.Equals("STRAIGHT"))
+            if (bonus.bonusType.Equals(GameSparkInGameBonus.TYPE_STRAIGHT))
             {
                 bonusTitle += "(" + LocalizationManager.instance.GetLocalizedValue("STRAIGHT") + "! )";
                 _animationType = RoundDoneAnimationType.AddictiveStraight;
             }
-            else if (bonus.bonusType.Equals("TRIPLE_FLUSH"))
+            else if (bonus.bonusType.Equals(GameSparkInGameBonus.TYPE_TRIPLE_FLUSH))
             {
                 bonusTitle += "(" + LocalizationManager.instance.GetLocalizedValue("TRIPLE_FLUSH") + "! )";
             }
-            else if (bonus.bonusType.Equals("DOUBLE_FLUSH"))
+            else if (bonus.bonusType.Equals(GameSparkInGameBonus.TYPE_DOUBLE_FLUSH))
             {
                 bonusTitle += "(" + LocalizationManager.instance.GetLocalizedValue("DOUBLE_FLUSH") + "! )";
             }
-            else if (bonus.bonusType.Equals("SINGLE_FLUSH"))
+            else if (bonus.bonusType.Equals(GameSparkInGameBonus.TYPE_SINGLE_FLUSH))
             {
                 // SINGLE_FLUSH is shown with the "FLUSH" key.
                 bonusTitle += "(" + LocalizationManager.instance.GetLocalizedValue("FLUSH") + "! )";
             }
-            else if (bonus.bonusType.Equals("TRIPLE_OUT"))
+            else if (bonus.bonusType.Equals(GameSparkInGameBonus.TYPE_TRIPLE_OUT))
             {
                 bonusTitle += "(" + LocalizationManager.instance.GetLocalizedValue("TRIPLE_OUT") + "! )";
             }
-            else if (bonus.bonusType.Equals("DOUBLE_OUT"))
+            else if (bonus.bonusType.Equals(GameSparkInGameBonus.TYPE_DOUBLE_OUT))
             {
                 bonusTitle += "(" + LocalizationManager.instance.GetLocalizedValue("DOUBLE_OUT") + "! )";
             }
-            else if (bonus.bonusType.Equals("MASTER_OUT"))
+            else if (bonus.bonusType.Equals(GameSparkInGameBonus.TYPE_MASTER_OUT))
             {
                 bonusTitle += "(" + LocalizationManager.instance.GetLocalizedValue("MASTER_OUT") + "! )";
             }

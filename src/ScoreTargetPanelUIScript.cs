@@ -52,17 +52,17 @@ public class ScoreTargetPanelUIScript : MonoBehaviour
         // Turn-ending actions read the round before currentRound, while EliminateField reads
         // currentRound itself.
         int round = (int)chal.scriptData.currentRound;
-        if ("ACTION_KEY_TurnDone".Equals(effect.action)
-             || "ACTION_KEY_TurnFailed".Equals(effect.action)
-             || "ACTION_KEY_EndTurnManually".Equals(effect.action))
+        if (GameSparkApiManager.ACTION_KEY_TurnDone.Equals(effect.action)
+             || GameSparkApiManager.ACTION_KEY_TurnFailed.Equals(effect.action)
+             || GameSparkApiManager.ACTION_KEY_EndTurnManually.Equals(effect.action))
         {
             round--;
         }
         // Remaining is the round total minus the recorded score, e.g. 120 − 45 = 75.
         // EndTurnManually steps the round back but does not change the target.
-        if ("ACTION_KEY_EliminateField".Equals(effect.action)
-                || "ACTION_KEY_TurnDone".Equals(effect.action)
-                || "ACTION_KEY_TurnFailed".Equals(effect.action))
+        if (GameSparkApiManager.ACTION_KEY_EliminateField.Equals(effect.action)
+                || GameSparkApiManager.ACTION_KEY_TurnDone.Equals(effect.action)
+                || GameSparkApiManager.ACTION_KEY_TurnFailed.Equals(effect.action))
         {
             int totalScore = chal.scriptData.globalGameData[round].GetSum();
             int usedScore = chal.scriptData.globalRoundRecords[round].GetSum();

@@ -61,7 +61,7 @@ public class VSGameAI : MonoBehaviour
         foreach (var b in fields)
         {
             // Broken and selected fields are left out of the search.
-            if (b.Value.status.Equals("active"))
+            if (b.Value.status.Equals(BoardField.STATUS_ACTIVE))
             {
                 availableFields.Add(b.Value);
             }
@@ -144,17 +144,17 @@ public class VSGameAI : MonoBehaviour
         }
         
         // None of the known actions currently trigger a move.
-        if ("ACTION_KEY_EliminateField".Equals(effect.action))
+        if (GameSparkApiManager.ACTION_KEY_EliminateField.Equals(effect.action))
         {
             // I don't need to response
         }
-        else if ("ACTION_KEY_EndTurnManually".Equals(effect.action))
+        else if (GameSparkApiManager.ACTION_KEY_EndTurnManually.Equals(effect.action))
         {
         }
-        else if ("ACTION_KEY_TurnDone".Equals(effect.action))
+        else if (GameSparkApiManager.ACTION_KEY_TurnDone.Equals(effect.action))
         {
         }
-        else if ("ACTION_KEY_TurnFailed".Equals(effect.action))
+        else if (GameSparkApiManager.ACTION_KEY_TurnFailed.Equals(effect.action))
         {
         }
     }

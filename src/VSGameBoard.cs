@@ -61,15 +61,15 @@ public class VSGameBoard : MonoBehaviour
         foreach (string fieldId in boardFields.Keys)
         {
             BoardField bf = boardFields[fieldId];
-            if (bf.status == "active")
+            if (bf.status == BoardField.STATUS_ACTIVE)
             {   
                 this.UnSelectField(fieldId);
             }
-            else if (bf.status == "broken")
+            else if (bf.status == BoardField.STATUS_INACTIVE)
             {
                 this.BreakField(fieldId);
             }
-            else if (bf.status == "selected")
+            else if (bf.status == BoardField.STATUS_SELECTED)
             {
                 // With auto false, earlier selections stay lit. If several fields are selected,
                 // all show as selected and the last one becomes the tracked piece.
@@ -82,7 +82,7 @@ public class VSGameBoard : MonoBehaviour
         {
             GameObject fishPrefab = Instantiate(Resources.Load("Prefabs/Fish")) as GameObject;
             {
-                GameSparkFish fishData = chal.scriptData.globalFishes["FISH_A"];
+                GameSparkFish fishData = chal.scriptData.globalFishes[GameSparkScriptData.kFishId];
                 fishPrefab.transform.position = Vector3.zero;
                 // The fish stays inactive until its data, refresh and position are set, then is
                 // activated and started.
@@ -99,7 +99,7 @@ public class VSGameBoard : MonoBehaviour
                 {
                     GameObject imFishPrefab = Instantiate(Resources.Load("Prefabs/Hippo")) as GameObject;
                     {
-                        GameSparkFish imFishData = chal.scriptData.globalFishes["FISH_B"];
+                        GameSparkFish imFishData = chal.scriptData.globalFishes[GameSparkScriptData.kHippoId];
                         imFishPrefab.transform.position = Vector3.zero;
                         imFishPrefab.SetActive(false);
                         BonusFishScript imfish = imFishPrefab.GetComponent<BonusFishScript>();
@@ -125,7 +125,7 @@ public class VSGameBoard : MonoBehaviour
         foreach (string fieldId in boardFields.Keys)
         {
             BoardField bf = boardFields[fieldId];
-            if (bf.status == "broken")
+            if (bf.status == BoardField.STATUS_INACTIVE)
             {
                 this.BreakField(fieldId);
             }

@@ -270,23 +270,23 @@ public class VSGameSceneScript : MonoBehaviour {
 		debugString.Value = "OnGameSparksChallengeTurnTakenMessage - " + obj.Challenge.ScriptData.GetGSData ("effect").JSON;
 		// The first three actions only mirror board changes. The last three end a round, so
 		// RoundEnded fires before their handler runs. Any other action is ignored.
-		if("ACTION_KEY_SelectField".Equals(effect.action)) {
+		if(GameSparkApiManager.ACTION_KEY_SelectField.Equals(effect.action)) {
 			HandleClickField(effect.field);
-		} else if ("ACTION_KEY_EliminateField".Equals(effect.action)) {
+		} else if (GameSparkApiManager.ACTION_KEY_EliminateField.Equals(effect.action)) {
 			HandleEliminateField(effect.field);
-		} else if ("ACTION_KEY_FishGained".Equals(effect.action)) {
+		} else if (GameSparkApiManager.ACTION_KEY_FishGained.Equals(effect.action)) {
 			HandleFishGained(effect);
-		} else if ("ACTION_KEY_TurnFailed".Equals(effect.action)) {
+		} else if (GameSparkApiManager.ACTION_KEY_TurnFailed.Equals(effect.action)) {
 			if (VSGameRoundEndedListener != null) {
 				VSGameRoundEndedListener.Invoke (challenge); 
 			}
 			HandleTurnFailed(challenge.scriptData);
-		} else if ("ACTION_KEY_TurnDone".Equals(effect.action)) {
+		} else if (GameSparkApiManager.ACTION_KEY_TurnDone.Equals(effect.action)) {
 			if (VSGameRoundEndedListener != null) {
 				VSGameRoundEndedListener.Invoke (challenge); 
 			}
 			HandleTurnDone(challenge.scriptData);
-		} else if ("ACTION_KEY_EndTurnManually".Equals(effect.action)) {
+		} else if (GameSparkApiManager.ACTION_KEY_EndTurnManually.Equals(effect.action)) {
 			if (VSGameRoundEndedListener != null) {
 				VSGameRoundEndedListener.Invoke (challenge); 
 			}
@@ -487,10 +487,10 @@ public class VSGameSceneScript : MonoBehaviour {
 		if (bonus == null) {
 			completion (true);
 		} else {
-			if (bonus.bonusType == "STRAIGHT") {
+			if (bonus.bonusType == GameSparkInGameBonus.TYPE_STRAIGHT) {
 				RoundBonusStraightAnimation rs = RoundBonusStraightAnimation.newInstance (canvas.transform);
 				rs.Show (completion); 
-			} else if (bonus.bonusType == "SINGLE_FLUSH" || bonus.bonusType == "DOUBLE_FLUSH" || bonus.bonusType == "TRIPLE_FLUSH") {
+			} else if (bonus.bonusType == GameSparkInGameBonus.TYPE_SINGLE_FLUSH || bonus.bonusType == GameSparkInGameBonus.TYPE_DOUBLE_FLUSH || bonus.bonusType == GameSparkInGameBonus.TYPE_TRIPLE_FLUSH) {
 				RoundBonusFlushAnimation rf = RoundBonusFlushAnimation.newInstance (canvas.transform);
 				rf.Show (completion);
 			} else {
