@@ -63,7 +63,7 @@ public class VSGameSceneScript : MonoBehaviour {
 		// field becomes the only copy for the rest of the match.
 		GameSparkApiManager.Instance.VSGameDataCarrier = null;
 
-		_myPlayerId = GameConstants.ENV != 2 ? MyUserSingleton.Instance.Info.playerId : string.Empty;
+		_myPlayerId = GameConstants.ENV != GameEnvType.GameEnvTestMode ? MyUserSingleton.Instance.Info.playerId : string.Empty;
 		if (gameDataCarrier == null) {
 			Debug.Log("gameDataCarrier == null"); 
 		}
